@@ -1390,9 +1390,8 @@ public static class Global
     }
 
     /// <summary>
-    /// The next level is capped at 45, so at the top level it equals the current level.
-    /// GetPlayerExpForNextLevel then indexes Exps with that value, so Exps needs at least 46
-    /// entries for the cap to be reachable.
+    /// The next level is capped at the last index of Exps (44), so at the top level it equals the
+    /// current level and GetPlayerExpForNextLevel stays within Exps.
     /// </summary>
     public static Constants.Levels GetPlayerNextLevel()
     {
@@ -1400,7 +1399,7 @@ public static class Global
 
 
         int levelValue = (int)level;
-        int maxLevel = 45;
+        int maxLevel = 44;
         int nextLevelValue = levelValue + 1;
         if (nextLevelValue > maxLevel)
             nextLevelValue = maxLevel;

@@ -1,0 +1,52 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Builds the game's scenes from code, as Unity would load them from the scene files: the objects the scripts
+/// look up, with their components and inspector values. Art is left out.
+/// </summary>
+public static class Scenes
+{
+    public static void Build(string name)
+    {
+        switch (name)
+        {
+            case "Menu":
+                BuildMenu();
+                break;
+            case "Game":
+                BuildGame();
+                break;
+            default:
+                throw new ArgumentException("No scene named " + name);
+        }
+    }
+
+    static void BuildMenu()
+    {
+        NewSettings();
+        new GameObject("UI_Canvas_Front", typeof(RectTransform)).AddComponent<UIController>();
+    }
+
+    static void BuildGame()
+    {
+        NewSettings();
+    }
+
+    public static Settings NewSettings()
+    {
+        GameObject go = new GameObject(Constants.ObjectNames.Settings.ToString());
+        go.AddComponent<AudioSource>();
+        Settings settings = go.AddComponent<Settings>();
+        SettingsLoader.Load(settings);
+        return settings;
+    }
+
+    /// <summary>A child object, parented before anything is added so that it wakes with its parent.</summary>
+    public static GameObject Child(Transform parent, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        return go;
+    }
+}

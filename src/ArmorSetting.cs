@@ -1,0 +1,5 @@
+[System.Serializable]
+public class ArmorSetting {
+	public Constants.ArmorType armorType;
+	public float damageReduceRate;
+}

@@ -1,0 +1,5 @@
+[System.Serializable]
+public class GameMissionObjectiveClipSetting {
+	public Constants.MissionObjective type;
+	public GameClipSetting clip;
+}

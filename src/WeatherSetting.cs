@@ -1,0 +1,5 @@
+[System.Serializable]
+public class WeatherSetting {
+	public Constants.Env_Weather type;
+	public TransformSetting prefabSetting;
+}
