@@ -12,25 +12,14 @@ public static class Scenes
         switch (name)
         {
             case "Menu":
-                BuildMenu();
+                MenuScene.Build();
                 break;
             case "Game":
-                BuildGame();
+                GameScene.Build();
                 break;
             default:
                 throw new ArgumentException("No scene named " + name);
         }
-    }
-
-    static void BuildMenu()
-    {
-        NewSettings();
-        new GameObject("UI_Canvas_Front", typeof(RectTransform)).AddComponent<UIController>();
-    }
-
-    static void BuildGame()
-    {
-        NewSettings();
     }
 
     public static Settings NewSettings()
