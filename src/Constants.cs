@@ -174,7 +174,8 @@ public static class Constants
 		Tank_FX = 29,
 		Helicopter_Gun = 30,
 		Helicopter_FX = 31,
-		Settings = 32
+		Settings = 32,
+		SA_Character = 33
 	}
 
     // WARNING TYPE
@@ -368,6 +369,11 @@ public static class Constants
         Back = 2,
         Fly = 3,
         Explosion = 4
+    }
+
+    public enum AniEnemyActions
+    {
+        Death_02 = 0
     }
 
     public enum AniEnemyParams
@@ -638,6 +644,16 @@ public static class Constants
         HeliMissile = 13,
         CarCarrier = 14,
         HeliCarrier = 15
+    }
+
+    /// <summary>
+    /// Names match the strings from Global.GetEnemyType.
+    /// </summary>
+    public enum EnemyTypeNameList
+    {
+        Helicopter = 0,
+        Tank = 1,
+        Troop = 2
     }
 
     public enum PlayerStatus

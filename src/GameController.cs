@@ -592,9 +592,9 @@ public class GameController : MonoBehaviour
 			else
 			{
 				// With no node given, infantry spawn only while no carrier is dropping troops;
-				// with a node given, only Infantry-group soldiers spawn, and only while the
+				// with a node given, only Assault-group soldiers spawn, and only while the
 				// carrier flag is still set.
-				if (spawnNode == null && !this.isSpawningFromVehicle || spawnNode != null && this.isSpawningFromVehicle && eSetting.nodeGroup == Constants.NodeGroup.Infantry)
+				if (spawnNode == null && !this.isSpawningFromVehicle || spawnNode != null && this.isSpawningFromVehicle && eSetting.nodeGroup == Constants.NodeGroup.Assault)
 				{
 					result = this.AI_EnqueueEnemy(eSetting, spawnNode);
 				}
@@ -690,9 +690,9 @@ public class GameController : MonoBehaviour
 		headScript.root = sObj;
 		bodyScript.root = sObj;
 		
-		head.gameObject.layer = (int) Constants.EnemyLayerMask.LayerNum;
-		body.gameObject.layer = (int) Constants.EnemyLayerMask.LayerNum;
-		blockScript.layer = (int) Constants.EnemyLayerMask.LayerNum;
+		head.gameObject.layer = (int) Constants.ObjectLayers.Enemy;
+		body.gameObject.layer = (int) Constants.ObjectLayers.Enemy;
+		blockScript.layer = (int) Constants.ObjectLayers.Enemy;
 		
 		blockScript.level = eSetting.level;
 		blockScript.gunType = eSetting.gunType;
@@ -718,7 +718,7 @@ public class GameController : MonoBehaviour
 		cc.height = 2.0f;
 		cc.radius = 0.05f;
 		cc.center = new Vector3(0.0f, 1.0f, 0.0f);
-		cc.gameObject.layer = (int) Constants.EnemyLayerMask.LayerNean3;
+		cc.gameObject.layer = (int) Constants.ObjectLayers.Foot;
 		EnemyCollider enemyScript = cc.gameObject.AddComponent<EnemyCollider>();
 		enemyScript.part = Constants.EnemyPart.Body;
 		enemyScript.root = sObj;
@@ -790,7 +790,7 @@ public class GameController : MonoBehaviour
 		EnemyCollider bodyScript = bodyObj.gameObject.AddComponent<EnemyCollider>();
 		bodyScript.part = Constants.EnemyPart.Body;
 		bodyScript.root = vObj;
-		bodyObj.gameObject.layer = (int) Constants.EnemyLayerMask.LayerNum;
+		bodyObj.gameObject.layer = (int) Constants.ObjectLayers.Enemy;
 		Transform turretObj = bodyObj.SearchHierarchyByName(Constants.ObjectNames.Tank_Turret.ToString());
 		// Only TankAttack vehicles get a turret collider, and it counts as a head hit.
 		if (turretObj && vSetting.enemyType == Constants.EnemyType.TankAttack)
@@ -799,7 +799,7 @@ public class GameController : MonoBehaviour
 			EnemyCollider turretScript = turretObj.gameObject.AddComponent<EnemyCollider>();
 			turretScript.part = Constants.EnemyPart.Head;
 			turretScript.root = vObj;
-			turretObj.gameObject.layer = (int) Constants.EnemyLayerMask.LayerNum;
+			turretObj.gameObject.layer = (int) Constants.ObjectLayers.Enemy;
 		}
 		
 		vObj.gameObject.SetActive(true);
@@ -1073,7 +1073,7 @@ public class GameController : MonoBehaviour
 		{
             // The enemy layers are checked after the hit because the mask can also hit other
             // layers, which clear the current info display.
-            if (hit.transform.gameObject.layer == (int)Constants.EnemyLayerMask.LayerNum || hit.transform.gameObject.layer == (int)Constants.EnemyLayerMask.LayerNean1 || hit.transform.gameObject.layer == (int)Constants.EnemyLayerMask.LayerNean3)
+            if (hit.transform.gameObject.layer == (int)Constants.ObjectLayers.Enemy || hit.transform.gameObject.layer == (int)Constants.ObjectLayers.Squad || hit.transform.gameObject.layer == (int)Constants.ObjectLayers.Foot)
 			{
 				EnemyCollider enemyCollider = hit.transform.GetComponent<EnemyCollider>();
 				Transform enemy = enemyCollider.root;
@@ -1124,7 +1124,7 @@ public class GameController : MonoBehaviour
 	private void AddMissionTarget(int gunnerLayer, string enemyType, Constants.EnemyPart enemyPart, Constants.WeaponType weaponType)
 	{
 		// Only kills made from the stationary player layer earn bonus money or are counted.
-		if (gunnerLayer != (int) Constants.PlayerLayerMask.Stationary) return;
+		if (gunnerLayer != (int) Constants.ObjectLayers.Player) return;
 		
 		switch (enemyType)
 		{
@@ -1144,7 +1144,7 @@ public class GameController : MonoBehaviour
 			// Identity target
 			Global.CURRENT_KILL_ENEMIES++;
 			// Identity headshot and calculate bonus money
-			if (weaponType == Constants.WeaponType.Primary && enemyPart == Constants.EnemyPart.Head)
+			if (weaponType == Constants.WeaponType.Gun && enemyPart == Constants.EnemyPart.Head)
 			{
 				Global.CURRENT_HEADSHOTS++;
 				Global.CURRENT_BONUS_MONEY += 30;

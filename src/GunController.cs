@@ -149,11 +149,11 @@ public class GunController : MonoBehaviour
         reloadTime = Global.GetHumanReloadTimeByLevel(gunnerLevel, gunType);
         rof = Global.GetHumanROFByLevel(gunnerLevel, gunType);
         accuracy = Global.GetHumanAccuracyByLevel(gunnerLevel, gunType);
-        if (target == Constants.DamageTarget.Monster)
+        if (target == Constants.DamageTarget.Enemy)
         {
             gunnerLayer = 13; //怪兽的Layer为13
             int[] accs = Global.GetAccuracyArray(gunType); //Layer没有人时使用时 精准度是最高的
-            // Shooters aimed at monsters take the last entry of the accuracy table.
+            // Squadmates, who aim at enemies, take the last entry of the accuracy table.
             accuracy = accs[accs.Length - 1];
         }
         else

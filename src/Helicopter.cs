@@ -545,7 +545,8 @@ public class Helicopter : AIMonoBehaviour
 			
 			// The effect is parented to the part that was hit, so it moves with that part.
 			if (body == Constants.EnemyPart.Body) impactEmo.parent = transform.GetChild(0);
-			else if (body == Constants.EnemyPart.Gun && gunObject) impactEmo.parent = gunObject;
+			// The turret collider is registered as the head part.
+			else if (body == Constants.EnemyPart.Head && gunObject) impactEmo.parent = gunObject;
 			
 			if (gunnerLayer == 8)
 			{

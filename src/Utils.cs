@@ -116,6 +116,25 @@ public static class Utils
             animator.enabled = enable;
     }
 
+    /// <summary>
+    /// Tags every renderer object below root, so that the exploder breaks them up.
+    /// </summary>
+    public static void AddTagToRendererTransform(Transform root, string tag)
+    {
+        foreach (Renderer renderer in root.GetComponentsInChildren<Renderer>(true))
+            renderer.gameObject.tag = tag;
+    }
+
+    /// <summary>
+    /// Hands the object to the scene's exploder.
+    /// </summary>
+    public static void ExplodeObject(GameObject target)
+    {
+        GameObject exploder = GameObject.Find(Constants.ObjectNames.FX_Exploder.ToString());
+        if (exploder != null)
+            exploder.GetComponent<ExploderObject>().ExplodeObject(target);
+    }
+
     public static void DisableHierarchyColliders(Transform root)
     {
         foreach (Collider collider in root.GetComponentsInChildren<Collider>(true))

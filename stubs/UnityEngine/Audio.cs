@@ -21,6 +21,11 @@ namespace UnityEngine
         /// <summary>The clip that last started, by Play or PlayOneShot.</summary>
         public AudioClip lastPlayed { get; private set; }
 
+        void Awake()
+        {
+            if (playOnAwake && clip != null) Play();
+        }
+
         public bool isPlaying
         {
             get { return m_Playing && !m_Paused && clip != null && (loop || Time.time - m_StartTime < clip.length); }

@@ -216,8 +216,11 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName, object value)
         {
             object result = Engine.Call(this, methodName, value, true);
-            return result is IEnumerator routine ? StartCoroutine(routine) : null;
+            Coroutine c = result is IEnumerator routine ? StartCoroutine(routine) : null;
+            if (c != null) c.m_Name = methodName;
+            return c;
         }
+        public void StopCoroutine(string methodName) { foreach (Coroutine c in m_Coroutines) if (c.m_Name == methodName) c.m_Stopped = true; }
 
         public void Invoke(string methodName, float time) { Engine.s_Invokes.Add(new Engine.Invocation { target = this, method = methodName, at = Time.time + time }); }
     }
@@ -228,6 +231,7 @@ namespace UnityEngine
     {
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal MonoBehaviour m_Owner;
+        internal string m_Name;
         internal object m_Wait;
         internal int m_ResumeFrame;
         internal bool m_Stopped, m_Done;

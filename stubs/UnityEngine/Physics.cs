@@ -182,9 +182,10 @@ namespace UnityEngine
                 {
                     Collider other = hit.Value;
                     touching.Add(other);
-                    if (rb.m_Contacts.Contains(other)) continue;
+                    bool entered = !rb.m_Contacts.Contains(other);
                     if (own.isTrigger || other.isTrigger)
                     {
+                        if (!entered) continue;
                         Engine.Deliver(rb.gameObject, "OnTriggerEnter", other);
                         if (other.gameObject != rb.gameObject) Engine.Deliver(other.gameObject, "OnTriggerEnter", own);
                         if (rb.m_Destroyed) break;
@@ -192,8 +193,11 @@ namespace UnityEngine
                     }
                     to = from + (length > 1e-6f ? move / length * hit.Key : Vector3.zero);
                     rb.velocity = Vector3.zero;
-                    Engine.Deliver(rb.gameObject, "OnCollisionEnter", new Collision { collider = other });
-                    Engine.Deliver(other.gameObject, "OnCollisionEnter", new Collision { collider = own });
+                    if (entered)
+                    {
+                        Engine.Deliver(rb.gameObject, "OnCollisionEnter", new Collision { collider = other });
+                        Engine.Deliver(other.gameObject, "OnCollisionEnter", new Collision { collider = own });
+                    }
                     break;
                 }
                 rb.m_Contacts.Clear();
