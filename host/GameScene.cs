@@ -37,7 +37,8 @@ public static class GameScene
 
         Transform rig = new GameObject("CameraRig", typeof(InputController)).transform;
         rig.position = new Vector3(0f, 1.6f, 0f);
-        Transform camera = Scenes.Child(rig, "Main Camera").transform;
+        rig.rotation = Quaternion.Euler(4f, 0f, 0f);
+        Transform camera = Scenes.Child(rig, "MainCamera").transform;
         camera.gameObject.tag = "MainCamera";
         camera.gameObject.AddComponent<Camera>();
         FpsPlayer(settings, Scenes.Child(camera, Constants.ObjectNames.FPSPlayer.ToString()).transform);
@@ -131,7 +132,6 @@ public static class GameScene
         script.damageRadius = setting.gunClass == Constants.GunClass.Launcher ? 5f : 0f;
         script.bulletSettings = new[] { new TransformSetting { prefab = Bullet(), position = new Vector3(0f, 0f, 1f) } };
         Scenes.Child(gun, "GunShots");
-        Scenes.Child(gun, "GunShell");
         if (setting.gunClass == Constants.GunClass.Launcher)
             Scenes.Child(gun, "Weapon_Launcher_Bullet");
         if (setting.gunClass == Constants.GunClass.Sniper)

@@ -128,12 +128,16 @@ public static class Program
     {
         sb.Append(new string(' ', depth * 2)).Append(t.name);
         if (!t.gameObject.activeSelf) sb.Append(" (inactive)");
+        if (t.parent == null) sb.Append(" pos=").Append(t.position);
+        Vector3 euler = t.localRotation.eulerAngles;
+        if (euler.sqrMagnitude > 0.01f) sb.Append(" rot=").Append(euler);
         foreach (Component c in t.gameObject.GetComponents<Component>())
         {
             if (c is Text text) sb.Append(" text=\"").Append(text.text).Append('"');
             else if (c is Image image) sb.Append(" fill=").Append(image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture)).Append(" color=").Append(image.color).Append(image.sprite != null ? " sprite=" + image.sprite.name : "");
             else if (c is Button button) sb.Append(button.interactable ? " [button]" : " [button, not interactable]");
             else if (c is Settings settings) sb.Append(Summary(settings));
+            else if (c is Animator || c is Camera || (c is AudioSource audio && audio.isPlaying)) sb.Append(" [").Append(c.ToString()).Append("]");
         }
         sb.AppendLine();
         for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth + 1, sb);

@@ -31,6 +31,8 @@ namespace UnityEngine
             get { return m_Playing && !m_Paused && clip != null && (loop || Time.time - m_StartTime < clip.length); }
         }
 
+        public override string ToString() { return isPlaying ? "playing " + clip.name : "audio"; }
+
         public void Play() { m_Playing = true; m_Paused = false; m_StartTime = Time.time; lastPlayed = clip; }
         public void Stop() { m_Playing = false; }
         public void Pause() { m_Paused = true; }

@@ -88,8 +88,14 @@ namespace UnityEngine
                 Quaternion noRoll = Euler(pitch, yaw, 0f);
                 Vector3 u0 = noRoll * Vector3.up, r0 = noRoll * new Vector3(1f, 0f, 0f);
                 float roll = (float)Math.Atan2(-Vector3.Dot(u, r0), Vector3.Dot(u, u0)) * Mathf.Rad2Deg;
-                return new Vector3(Mathf.Repeat(pitch, 360f), Mathf.Repeat(yaw, 360f), Mathf.Repeat(roll, 360f));
+                return new Vector3(Angle360(pitch), Angle360(yaw), Angle360(roll));
             }
+        }
+
+        static float Angle360(float degrees)
+        {
+            float a = Mathf.Repeat(degrees, 360f);
+            return a > 359.999f ? 0f : a;
         }
 
         public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)

@@ -20,6 +20,8 @@ namespace UnityEngine
             }
         }
 
+        public override string ToString() { return "camera fov=" + fieldOfView; }
+
         public Ray ViewportPointToRay(Vector3 position)
         {
             float tan = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
@@ -95,6 +97,14 @@ namespace UnityEngine
         public bool GetBool(string name) { return m_Parameters.TryGetValue(name, out object v) && (bool)v; }
         public float GetFloat(string name) { return m_Parameters.TryGetValue(name, out object v) ? (float)v : 0f; }
         public void Play(string stateName) { playedState = stateName; }
+
+        public override string ToString()
+        {
+            List<string> values = new List<string>();
+            foreach (KeyValuePair<string, object> p in m_Parameters) values.Add(p.Key + "=" + p.Value);
+            if (playedState != null) values.Add("played " + playedState);
+            return "animator " + string.Join(" ", values);
+        }
     }
 
     public sealed class Sprite : Object
