@@ -3,6 +3,7 @@ using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -38,7 +39,10 @@ public static class Program
     /// <summary>Carries out one command and returns what it shows.</summary>
     public static string Run(string line)
     {
-        string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        // Double quotes keep spaces in a word, e.g. a path through the object named "Blockade City".
+        MatchCollection matches = Regex.Matches(line, "(?:\"[^\"]*\"|[^\\s\"])+");
+        string[] words = new string[matches.Count];
+        for (int i = 0; i < words.Length; i++) words[i] = matches[i].Value.Replace("\"", "");
         string shown = string.Empty;
         switch (words[0])
         {
