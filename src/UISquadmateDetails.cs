@@ -244,6 +244,8 @@ public class UISquadmateDetails : MonoBehaviour {
 	
 	public void ShowUnlockDialog()
 	{
+		Global.GetUIController().BroadcastMessage("ShowSquadmateInfoEvent", gunType);
+		HideSquadmateDetails();
 	}
 	
 	private void Event_UpdateSquadmateInfo()

@@ -141,6 +141,8 @@ public class UISquadmateDialog : MonoBehaviour
 	
 	public void Unlock()
 	{
+		Global.GetUIController().BroadcastMessage("ShowSquadmateInfoEvent", Global.GetSquadmate(squadmateId).gunType);
+		gameObject.SetActive(false);
 	}
 	
 	public void Equip()
@@ -160,7 +162,7 @@ public class UISquadmateDialog : MonoBehaviour
 		
 		// Reloads the list so the Select/Unselect label and the equipped markers update at once.
 		LoadSquadmateList(squadmateId);
-		Global.BroadcastMessageToUI("UpdateSquadmateList_Event");
+		Global.BroadcastMessageToUI("Event_UpdateSquadmateInfo");
 		
 		AnalyticNetworks.LogEvent("UseSupplyItem", "EquipSquadmate", "Equip Squadmate " + squadmateId, 1);
 	}

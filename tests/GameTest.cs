@@ -13,6 +13,7 @@ public abstract class GameTest
         PlayerPrefs.DeleteAll();
         UnityEngine.Random.InitState(7);
         Global.GAME_STATUS = Constants.GameStatus.None;
+        AppStore.pays = false;
         Program.Start();
     }
 }
