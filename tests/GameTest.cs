@@ -20,6 +20,7 @@ public abstract class GameTest : IDisposable
         PlayerPrefs.DeleteAll();
         UnityEngine.Random.InitState(7);
         Global.GAME_STATUS = Constants.GameStatus.None;
+        AppStore.pays = false;
         Program.Start();
     }
 

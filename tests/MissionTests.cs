@@ -19,9 +19,11 @@ public class MissionTests : GameTest
     static Animator FpsAnimator { get { return Player.GetComponent<Animator>(); } }
     static Animator TpsAnimator { get { return Find("TPSPlayer/TPS_Character").GetComponent<Animator>(); } }
 
+    /// <summary>Plays the first mission from the menu.</summary>
     static void Play()
     {
-        Run("scene Game");
+        Run("scene Menu");
+        Run("call \"UI_Canvas_Front/UI_Panel_Missions/UI_Panel_Groups/Blockade City\" PlayMission 0");
         Wait(1f);
     }
 
@@ -31,7 +33,8 @@ public class MissionTests : GameTest
         Global.AddSkin(1);
         Global.EquipSkin(1);
         Global.SetSupplyAmount(SupplyType.Assault_Bullet, 100);
-        Run("scene Game");
+        Run("call \"UI_Canvas_Front/UI_Panel_Missions/UI_Panel_Groups/Blockade City\" PlayMission 0");
+        Assert.Equal("Game", Engine.CurrentScene);
         Wait(0.4f);
         Assert.Equal("Command here. The city is under blockade.", Text("UI_Text_Subtitle"));
         Wait(0.6f);
