@@ -251,7 +251,7 @@ public static class GameScene
         return button;
     }
 
-    static Transform Ui(Transform parent, string name, params System.Type[] components)
+    internal static Transform Ui(Transform parent, string name, params System.Type[] components)
     {
         GameObject go = Scenes.Child(parent, name);
         go.AddComponent<RectTransform>();

@@ -1159,8 +1159,6 @@ public class Block : AIMonoBehaviour {
 		var explosiveType		= (Constants.ExplosiveType) ((int) message["explosiveType"]);
 
 		if (explosiveType == Constants.ExplosiveType.Grenade) {
-			status				= Constants.EnemyStatus.Death;
-
 			var damage			= (int) message["damage"];
 			var distance		= (float) message["distance"];
 			hp					-= damage;
@@ -1199,8 +1197,6 @@ public class Block : AIMonoBehaviour {
 		if (status == Constants.EnemyStatus.Death)
 			return;
 		
-		status				= Constants.EnemyStatus.Death;
-
 		var damage			= (int) message["damage"];
 		var distance		= (float) message["distance"];
 		hp					-= damage;

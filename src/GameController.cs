@@ -1086,9 +1086,7 @@ public class GameController : MonoBehaviour
 				else if (this.lookingAtEnemy.GetInstanceID() != enemy.GetInstanceID())
 				{
 					this.lookingAtEnemy.SendMessage("Event_UIHideInfo", SendMessageOptions.DontRequireReceiver);
-					// The show message goes to the hit collider rather than the enemy root, unlike
-					// the first-sight case.
-					hit.transform.SendMessage("Event_UIShowInfo", SendMessageOptions.DontRequireReceiver);
+					enemy.SendMessage("Event_UIShowInfo", SendMessageOptions.DontRequireReceiver);
 					this.lookingAtEnemy = enemy;
 				}
 			}

@@ -6,4 +6,8 @@ using UnityEngine;
 public class RemoteIntHealth {
 	public MonoBehaviour targetScript;
 	public string fieldName;
+
+	public int GetValue() {
+		return (int)targetScript.GetType().GetField(fieldName).GetValue(targetScript);
+	}
 }

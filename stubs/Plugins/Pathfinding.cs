@@ -81,6 +81,53 @@ namespace Pathfinding
     {
         public Transform target;
         public float speed = 3f;
+        List<Vector3> path;
+
+        /// <summary>The shortest way over the graph from the node nearest this object to the node nearest the target, then the target.</summary>
+        protected void SearchPath()
+        {
+            PointGraph graph = (PointGraph)AstarPath.active.astarData.FindGraphOfType(typeof(PointGraph));
+            int from = Nearest(graph, transform.position), to = Nearest(graph, target.position);
+            float[] cost = new float[graph.nodes.Count];
+            int[] previous = new int[graph.nodes.Count];
+            List<int> open = new List<int>();
+            for (int i = 0; i < cost.Length; i++) { cost[i] = float.MaxValue; previous[i] = -1; open.Add(i); }
+            cost[from] = 0f;
+            while (open.Count > 0)
+            {
+                int best = open[0];
+                foreach (int i in open) if (cost[i] < cost[best]) best = i;
+                if (best == to) break;
+                open.Remove(best);
+                foreach (int j in graph.links[best])
+                {
+                    float c = cost[best] + Vector3.Distance(graph.nodes[best], graph.nodes[j]);
+                    if (c < cost[j]) { cost[j] = c; previous[j] = best; }
+                }
+            }
+            path = new List<Vector3> { target.position };
+            for (int i = to; i != -1; i = previous[i]) path.Insert(0, graph.nodes[i]);
+        }
+
+        static int Nearest(PointGraph graph, Vector3 point)
+        {
+            int nearest = 0;
+            for (int i = 1; i < graph.nodes.Count; i++)
+                if (Vector3.Distance(graph.nodes[i], point) < Vector3.Distance(graph.nodes[nearest], point)) nearest = i;
+            return nearest;
+        }
+
+        /// <summary>Moves along the path at speed; the end of the path is one arrival.</summary>
+        protected virtual void Update()
+        {
+            if (path == null) return;
+            transform.position = Vector3.MoveTowards(transform.position, path[0], speed * Time.deltaTime);
+            if (transform.position != path[0]) return;
+            path.RemoveAt(0);
+            if (path.Count > 0) return;
+            path = null;
+            OnTargetReached();
+        }
 
         public virtual void OnTargetReached()
         {
