@@ -32,8 +32,7 @@ public static class Program
     /// <summary>Starts the game as the engine does: the first scene is the menu.</summary>
     public static void Start()
     {
-        Engine.SceneBuilder = Scenes.Build;
-        Engine.LoadScene("Menu");
+        Engine.Start(Scenes.Build, "Menu");
     }
 
     /// <summary>Carries out one command and returns what it shows.</summary>

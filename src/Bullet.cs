@@ -13,8 +13,12 @@ public class Bullet : MonoBehaviour {
 	[HideInInspector] public Vector3 fromPosition;
 	[HideInInspector] public Constants.GunClass gunClass;
 	[HideInInspector] public float damageRadius;
+	private bool spent = false;
 
 	void OnTriggerEnter(Collider other) {
+		// A round that enters several colliders in one step counts only the first.
+		if(spent) return;
+		spent = true;
 		if(damageRadius > 0f) {
 			Explode();
 		}

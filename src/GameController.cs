@@ -74,6 +74,9 @@ public class GameController : MonoBehaviour
 		Global.CURRENT_GUN_USING.Clear();
 		Global.SQUAD_SELECTED_HUMANS.Clear();
 		Global.GAME_STATUS = Constants.GameStatus.Play;
+		// The flag is static, so a mission left during a reload would otherwise keep the next
+		// mission from ever reloading by itself.
+		GameController.reloading = false;
 		
 		this.LoadComponents();
 		

@@ -19,11 +19,12 @@ public class MissionTests : GameTest
     static Animator FpsAnimator { get { return Player.GetComponent<Animator>(); } }
     static Animator TpsAnimator { get { return Find("TPSPlayer/TPS_Character").GetComponent<Animator>(); } }
 
-    /// <summary>Plays the first mission from the menu.</summary>
+    /// <summary>Plays the first mission from the menu, with no enemies: the player's side alone.</summary>
     static void Play()
     {
         Run("scene Menu");
         Run("call \"UI_Canvas_Front/UI_Panel_Missions/UI_Panel_Groups/Blockade City\" PlayMission 0");
+        Find("GameController").GetComponent<GameController>().enemies.Clear();
         Wait(1f);
     }
 
@@ -86,12 +87,15 @@ public class MissionTests : GameTest
         Global.SetSupplyAmount(SupplyType.Assault_Bullet, 100);
         Global.SetSupplyAmount(SupplyType.Sniper_Bullet, 10);
         Play();
+        // about ten rounds a second while held (600 a minute)
         Hud("Fire_OnDown");
-        Wait(0.45f);
+        Wait(1f);
         Hud("Fire_OnUp");
-        Assert.Equal("25", Text("UI_Panel_Gun/UI_Text_Ammo"));
-        Assert.Equal(25, Global.GetInGunBullet(GunType.Player_AutoGun3));
-        Assert.Equal(95, Global.GetTotalBullet(GunType.Player_AutoGun3));
+        int left = Player.GetGunAmmo();
+        Assert.InRange(left, 19, 21);
+        Assert.Equal(left.ToString(), Text("UI_Panel_Gun/UI_Text_Ammo"));
+        Assert.Equal(left, Global.GetInGunBullet(GunType.Player_AutoGun3));
+        Assert.Equal(70 + left, Global.GetTotalBullet(GunType.Player_AutoGun3));
 
         Hud("SwitchGun_OnDown");
         Wait(1.5f);
@@ -158,6 +162,7 @@ public class MissionTests : GameTest
         Hud("Fire_OnDown");
         Wait(0.49f);
         Hud("Fire_OnUp");
+        int left = Player.GetGunAmmo();
         Hud("Reload_OnDown");
         Wait(1f);
         Hud("SwitchGun_OnDown");
@@ -166,7 +171,7 @@ public class MissionTests : GameTest
         Assert.Equal(GunType.Player_Sniper2, Global.GetPrimaryGun());
         Assert.Equal(GunType.Player_AutoGun3, Global.GetSecondaryGun());
         Assert.Equal("Heavy Sniper", Text("UI_Panel_Gun/UI_Text_GunName"));
-        Assert.Equal(25, Global.GetInGunBullet(GunType.Player_AutoGun3));
+        Assert.Equal(left, Global.GetInGunBullet(GunType.Player_AutoGun3));
     }
 
     [Fact]

@@ -12,8 +12,7 @@ namespace UnityEngine
         /// <summary>Seconds of game time one frame advances (before Time.timeScale).</summary>
         public const float FrameTime = 0.02f;
 
-        /// <summary>Builds the named scene's objects; set by the host.</summary>
-        public static Action<string> SceneBuilder;
+        static Action<string> SceneBuilder;
         public static string CurrentScene { get; private set; }
 
         internal static readonly List<GameObject> s_Roots = new List<GameObject>();
@@ -30,6 +29,15 @@ namespace UnityEngine
 
         /// <summary>Creates a prefab: an object outside every scene that only Instantiate brings to life.</summary>
         public static GameObject NewPrefab(string name) { return new GameObject(name, true); }
+
+        /// <summary>Starts the player: the clock at zero, scenes built by sceneBuilder, the first one loaded.</summary>
+        public static void Start(Action<string> sceneBuilder, string firstScene)
+        {
+            SceneBuilder = sceneBuilder;
+            Time.time = 0f;
+            Time.frameCount = 0;
+            LoadScene(firstScene);
+        }
 
         /// <summary>Unloads the scene now and builds the named one; the life cycle starts once it is whole.</summary>
         public static void LoadScene(string name)
