@@ -4,11 +4,11 @@ using UnityEngine;
 
 public class ExploderObject : MonoBehaviour
 {
-    public string exploderTag = "Exploder";
+    const string ExploderTag = "Exploder";
 
     public void ExplodeObject(GameObject target)
     {
         foreach (Transform t in target.GetComponentsInChildren<Transform>())
-            if (t.gameObject.tag == exploderTag && t != target.transform) t.gameObject.SetActive(false);
+            if (t.gameObject.tag == ExploderTag && t != target.transform) t.gameObject.SetActive(false);
     }
 }

@@ -9,7 +9,7 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static int frameCount { get; internal set; }
+        internal static int frameCount { get; set; }
         public static float timeScale = 1f;
     }
 
@@ -61,16 +61,14 @@ namespace UnityEngine
     public static class Input
     {
         static readonly List<Touch> s_Touches = new List<Touch>();
-        static readonly List<KeyCode> s_Keys = new List<KeyCode>();
 
         /// <summary>Host side: a drag of (dx, dy) pixels, seen by the next frame only.</summary>
         public static void FeedDrag(float dx, float dy) { s_Touches.Add(new Touch { deltaPosition = new Vector2(dx, dy), phase = TouchPhase.Moved }); }
-        /// <summary>Host side: a key press, seen by the next frame only.</summary>
-        public static void FeedKey(KeyCode key) { s_Keys.Add(key); }
-        internal static void EndFrame() { s_Touches.Clear(); s_Keys.Clear(); }
+        internal static void EndFrame() { s_Touches.Clear(); }
 
         public static int touchCount { get { return s_Touches.Count; } }
         public static Touch GetTouch(int index) { return s_Touches[index]; }
-        public static bool GetKeyDown(KeyCode key) { return s_Keys.Contains(key); }
+        /// <summary>The host feeds no keys.</summary>
+        public static bool GetKeyDown(KeyCode key) { return false; }
     }
 }

@@ -90,11 +90,11 @@ namespace UnityEngine
     public sealed class Rigidbody : Component
     {
         public Vector3 velocity;
-        public float mass = 1f;
-        public bool useGravity = true, isKinematic, freezeRotation;
+        public bool useGravity = true, freezeRotation;
         [System.NonSerialized] internal readonly HashSet<Collider> m_Contacts = new HashSet<Collider>();
 
-        public void AddForce(Vector3 force) { velocity += force / mass * Physics.FixedStep; }
+        /// <summary>A force over one physics step on a body of unit mass.</summary>
+        public void AddForce(Vector3 force) { velocity += force * Physics.FixedStep; }
         public void AddRelativeForce(Vector3 force) { AddForce(transform.rotation * force); }
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
         {
@@ -129,7 +129,7 @@ namespace UnityEngine
     public static class Physics
     {
         internal const float FixedStep = 0.02f;
-        public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
+        static readonly Vector3 Gravity = new Vector3(0f, -9.81f, 0f);
         internal static readonly List<Collider> s_Colliders = new List<Collider>();
         internal static readonly List<Rigidbody> s_Bodies = new List<Rigidbody>();
 
@@ -160,8 +160,8 @@ namespace UnityEngine
         {
             foreach (Rigidbody rb in s_Bodies.ToArray())
             {
-                if (rb.m_Destroyed || !rb.gameObject.activeInHierarchy || rb.isKinematic) continue;
-                if (rb.useGravity) rb.velocity += gravity * dt;
+                if (rb.m_Destroyed || !rb.gameObject.activeInHierarchy) continue;
+                if (rb.useGravity) rb.velocity += Gravity * dt;
                 Vector3 from = rb.transform.position, move = rb.velocity * dt;
                 float length = move.magnitude;
                 Collider own = null;

@@ -54,13 +54,9 @@ namespace UnityEngine
 
     public sealed class LineRenderer : Renderer
     {
-        public Color startColor = Color.white, endColor = Color.white;
-        public float startWidth = 1f, endWidth = 1f;
-        public Vector3[] positions = new Vector3[2];
-
-        public void SetPosition(int index, Vector3 position) { positions[index] = position; }
-        public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
-        public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
+        public void SetPosition(int index, Vector3 position) { }
+        public void SetColors(Color start, Color end) { }
+        public void SetWidth(float start, float end) { }
     }
 
     public sealed class TrailRenderer : Renderer
@@ -87,8 +83,7 @@ namespace UnityEngine
         public bool applyRootMotion = true;
         [System.NonSerialized] readonly Dictionary<string, object> m_Parameters = new Dictionary<string, object>();
 
-        /// <summary>The state last started by Play.</summary>
-        public string playedState { get; private set; }
+        [System.NonSerialized] string playedState;
 
         public void SetInteger(string name, int value) { m_Parameters[name] = value; }
         public void SetBool(string name, bool value) { m_Parameters[name] = value; }

@@ -114,7 +114,6 @@ namespace UnityEngine
     public sealed class RectTransform : Transform
     {
         public Vector2 anchoredPosition;
-        public Vector2 sizeDelta = new Vector2(100f, 100f);
-        public Rect rect { get { return new Rect(-sizeDelta.x / 2f, -sizeDelta.y / 2f, sizeDelta.x, sizeDelta.y); } }
+        public Rect rect { get { return new Rect(-50f, -50f, 100f, 100f); } }
     }
 }
