@@ -23,16 +23,16 @@ public class Bullet : MonoBehaviour {
 			Explode();
 		}
 		else {
-			Transform root = TargetRoot(other);
+			Transform root = TargetRoot(other, target);
 			if(root != null) Hit(root, other);
 		}
 		Destroy(gameObject);
 	}
 
 	/// <summary>
-	/// The unit a collider belongs to when that unit is this round's target, else null.
+	/// The unit a collider belongs to when that unit is of the given target, else null.
 	/// </summary>
-	Transform TargetRoot(Collider other) {
+	public static Transform TargetRoot(Collider other, Constants.DamageTarget target) {
 		EnemyCollider enemy = other.GetComponent<EnemyCollider>();
 		if(enemy != null) {
 			int layer = other.gameObject.layer;
@@ -68,7 +68,7 @@ public class Bullet : MonoBehaviour {
 	void Explode() {
 		ArrayList roots = new ArrayList();
 		foreach(Collider other in Physics.OverlapSphere(transform.position, damageRadius)) {
-			Transform root = TargetRoot(other);
+			Transform root = TargetRoot(other, target);
 			if(root == null || roots.Contains(root)) continue;
 			roots.Add(root);
 			Hashtable message = new Hashtable();

@@ -73,14 +73,7 @@ public class ExplosiveWeaponController : MonoBehaviour {
 	void Explode() {
 		ArrayList roots = new ArrayList();
 		foreach(Collider other in Physics.OverlapSphere(transform.position, radius)) {
-			Transform root = null;
-			EnemyCollider enemy = other.GetComponent<EnemyCollider>();
-			PlayerCollider player = other.GetComponent<PlayerCollider>();
-			if(enemy != null && ((target == Constants.DamageTarget.Enemy && other.gameObject.layer == (int)Constants.ObjectLayers.Enemy)
-				|| (target == Constants.DamageTarget.Squad && other.gameObject.layer == (int)Constants.ObjectLayers.Squad)))
-				root = enemy.root;
-			else if(player != null && target == Constants.DamageTarget.Player)
-				root = player.root;
+			Transform root = Bullet.TargetRoot(other, target);
 			if(root == null || roots.Contains(root)) continue;
 			roots.Add(root);
 			Hashtable message = new Hashtable();
