@@ -67,12 +67,12 @@ namespace UnityEngine
                 if (b.m_OnEnabled && !b.m_Started && !b.m_Destroyed)
                 {
                     b.m_Started = true;
-                    object r = Call(b, "Start", null, false);
+                    object r = Call(b, "Start", null);
                     if (r is IEnumerator routine) StartCoroutine((MonoBehaviour)b, routine);
                 }
             }
             foreach (Behaviour b in s_Behaviours.ToArray())
-                if (b.m_OnEnabled && b.m_Started && !b.m_Destroyed) Call(b, "Update", null, false);
+                if (b.m_OnEnabled && b.m_Started && !b.m_Destroyed) Call(b, "Update", null);
 
             foreach (Coroutine c in s_Coroutines.ToArray())
                 if (!(c.m_Wait is WaitForEndOfFrame) && Due(c)) Resume(c);
@@ -80,7 +80,7 @@ namespace UnityEngine
             {
                 if (i.at > Time.time) continue;
                 s_Invokes.Remove(i);
-                if (!i.target.m_Destroyed) Call(i.target, i.method, null, true);
+                if (!i.target.m_Destroyed) Call(i.target, i.method, null);
             }
 
             Physics.Step(Time.deltaTime);
@@ -123,8 +123,8 @@ namespace UnityEngine
         internal static void EnabledChanged(Behaviour b)
         {
             if (!b.m_Awoken || !b.m_GameObject.activeInHierarchy) return;
-            if (b.m_Enabled && !b.m_OnEnabled) { b.m_OnEnabled = true; Call(b, "OnEnable", null, false); }
-            else if (!b.m_Enabled) Sleep(b, false);
+            if (b.m_Enabled) Wake(b);
+            else Sleep(b, false);
         }
 
         static void Activate(GameObject root)
@@ -136,11 +136,11 @@ namespace UnityEngine
 
         static void Wake(Behaviour b)
         {
-            if (!b.m_Awoken) { b.m_Awoken = true; Call(b, "Awake", null, false); }
+            if (!b.m_Awoken) { b.m_Awoken = true; Call(b, "Awake", null); }
             if (b.m_Enabled && !b.m_OnEnabled && !b.m_Destroyed && b.m_GameObject.activeInHierarchy)
             {
                 b.m_OnEnabled = true;
-                Call(b, "OnEnable", null, false);
+                Call(b, "OnEnable", null);
             }
         }
 
@@ -149,7 +149,7 @@ namespace UnityEngine
             if (deactivated && b is MonoBehaviour mb) foreach (Coroutine c in mb.m_Coroutines) c.m_Stopped = true;
             if (!b.m_OnEnabled) return;
             b.m_OnEnabled = false;
-            Call(b, "OnDisable", null, false);
+            Call(b, "OnDisable", null);
         }
 
         internal static void ScheduleDestroy(Object obj, float delay) { s_Destroys.Add(new KeyValuePair<Object, float>(obj, Time.time + delay)); }
@@ -172,7 +172,7 @@ namespace UnityEngine
                 if (c is Behaviour b)
                 {
                     Sleep(b, true);
-                    if (b.m_Awoken) Call(b, "OnDestroy", null, false);
+                    if (b.m_Awoken) Call(b, "OnDestroy", null);
                     s_Behaviours.Remove(b);
                     s_Invokes.RemoveAll(i => i.target == b);
                 }
@@ -229,7 +229,7 @@ namespace UnityEngine
         }
 
         /// <summary>Calls a method by name as Unity does for messages; exceptions are logged, not thrown.</summary>
-        internal static object Call(Component target, string name, object value, bool send)
+        internal static object Call(Component target, string name, object value)
         {
             MethodInfo[] methods = Methods(target.GetType(), name);
             if (methods.Length == 0) return null;
@@ -257,7 +257,7 @@ namespace UnityEngine
             {
                 if (!(c is MonoBehaviour) || c.m_Destroyed || Methods(c.GetType(), name).Length == 0) continue;
                 received = true;
-                Call(c, name, value, true);
+                Call(c, name, value);
             }
             return received;
         }
@@ -287,7 +287,7 @@ namespace UnityEngine
         static bool Due(Coroutine c)
         {
             if (c.m_Stopped || c.m_Owner.m_Destroyed) return true;
-            if (c.m_Wait is WaitForSeconds w) return Time.time >= w.m_Seconds - 1e-4f;
+            if (c.m_Wait is WaitForSeconds) return Time.time >= c.m_ResumeTime - 1e-4f;
             if (c.m_Wait is Coroutine inner) return inner.m_Done;
             return Time.frameCount >= c.m_ResumeFrame;
         }
@@ -304,7 +304,7 @@ namespace UnityEngine
                 if (!more) { c.m_Stack.Pop(); continue; }
                 object y = top.Current;
                 if (y is IEnumerator nested) { c.m_Stack.Push(nested); continue; }
-                if (y is WaitForSeconds w) y = new WaitForSeconds(Time.time + w.m_Seconds);
+                if (y is WaitForSeconds w) c.m_ResumeTime = Time.time + w.m_Seconds;
                 c.m_Wait = y;
                 c.m_ResumeFrame = Time.frameCount + 1;
                 return;
@@ -375,29 +375,29 @@ namespace UnityEngine
                 {
                     if (f.IsNotSerialized || f.IsInitOnly) continue;
                     if (!engine && !f.IsPublic) continue;
-                    object value = CloneValue(f.GetValue(from), f.FieldType, map, out bool keep);
+                    object value = CloneValue(f.GetValue(from), map, out bool keep);
                     if (keep) f.SetValue(to, value);
                 }
             }
         }
 
-        static object CloneValue(object value, Type type, Dictionary<Object, Object> map, out bool keep)
+        static object CloneValue(object value, Dictionary<Object, Object> map, out bool keep)
         {
             keep = true;
             if (value == null) return null;
             if (value is Object o) return map.TryGetValue(o, out Object mapped) ? mapped : o;
             Type vt = value.GetType();
-            if (vt.IsPrimitive || vt.IsEnum || vt == typeof(string) || vt.IsValueType) return value;
+            if (vt.IsValueType || vt == typeof(string)) return value;
             if (value is Array array)
             {
                 Array copy = Array.CreateInstance(vt.GetElementType(), array.Length);
-                for (int i = 0; i < array.Length; i++) copy.SetValue(CloneValue(array.GetValue(i), vt.GetElementType(), map, out _), i);
+                for (int i = 0; i < array.Length; i++) copy.SetValue(CloneValue(array.GetValue(i), map, out _), i);
                 return copy;
             }
             if (vt.IsGenericType && vt.GetGenericTypeDefinition() == typeof(List<>))
             {
                 IList copy = (IList)Activator.CreateInstance(vt);
-                foreach (object item in (IList)value) copy.Add(CloneValue(item, vt.GetGenericArguments()[0], map, out _));
+                foreach (object item in (IList)value) copy.Add(CloneValue(item, map, out _));
                 return copy;
             }
             if (vt.IsSerializable && !typeof(Delegate).IsAssignableFrom(vt) && !(value is IEnumerable))

@@ -215,7 +215,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
         public Coroutine StartCoroutine(string methodName, object value)
         {
-            object result = Engine.Call(this, methodName, value, true);
+            object result = Engine.Call(this, methodName, value);
             Coroutine c = result is IEnumerator routine ? StartCoroutine(routine) : null;
             if (c != null) c.m_Name = methodName;
             return c;
@@ -234,6 +234,7 @@ namespace UnityEngine
         internal string m_Name;
         internal object m_Wait;
         internal int m_ResumeFrame;
+        internal float m_ResumeTime;
         internal bool m_Stopped, m_Done;
     }
 

@@ -27,16 +27,17 @@ namespace UnityEngine
 
         internal bool Live { get { return enabled && gameObject.activeInHierarchy; } }
 
+        /// <summary>A world offset or direction in the box's local, unscaled space.</summary>
+        Vector3 ToLocal(Vector3 world)
+        {
+            Vector3 local = Quaternion.Inverse(transform.rotation) * world, scale = transform.lossyScale;
+            return new Vector3(local.x / scale.x, local.y / scale.y, local.z / scale.z);
+        }
+
         /// <summary>Where a ray enters the box, or -1.</summary>
         internal float Intersect(Vector3 origin, Vector3 direction, float maxDistance)
         {
-            Transform t = transform;
-            Quaternion inv = Quaternion.Inverse(t.rotation);
-            Vector3 scale = Vector3.one;
-            for (Transform p = t; p != null; p = p.parent) scale = Vector3.Scale(scale, p.localScale);
-            Vector3 o = inv * (origin - t.position), d = inv * direction;
-            o = new Vector3(o.x / scale.x, o.y / scale.y, o.z / scale.z);
-            d = new Vector3(d.x / scale.x, d.y / scale.y, d.z / scale.z);
+            Vector3 o = ToLocal(origin - transform.position), d = ToLocal(direction);
             Vector3 min = LocalCenter - LocalSize * 0.5f, max = LocalCenter + LocalSize * 0.5f;
             float tMin = 0f, tMax = maxDistance;
             float[] os = { o.x, o.y, o.z }, ds = { d.x, d.y, d.z }, mins = { min.x, min.y, min.z }, maxs = { max.x, max.y, max.z };
@@ -59,13 +60,10 @@ namespace UnityEngine
         internal Vector3 ClosestPoint(Vector3 point)
         {
             Transform t = transform;
-            Vector3 scale = Vector3.one;
-            for (Transform p = t; p != null; p = p.parent) scale = Vector3.Scale(scale, p.localScale);
-            Vector3 local = Quaternion.Inverse(t.rotation) * (point - t.position);
-            local = new Vector3(local.x / scale.x, local.y / scale.y, local.z / scale.z);
+            Vector3 local = ToLocal(point - t.position);
             Vector3 min = LocalCenter - LocalSize * 0.5f, max = LocalCenter + LocalSize * 0.5f;
             local = new Vector3(Mathf.Clamp(local.x, min.x, max.x), Mathf.Clamp(local.y, min.y, max.y), Mathf.Clamp(local.z, min.z, max.z));
-            return t.position + t.rotation * Vector3.Scale(local, scale);
+            return t.position + t.rotation * Vector3.Scale(local, t.lossyScale);
         }
     }
 

@@ -17,7 +17,7 @@ namespace UnityEngine
         public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
         public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
 
-        Vector3 lossyScale
+        internal Vector3 lossyScale
         {
             get
             {
