@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Pathfinding;
 using UnityEngine;
 using UnityEngine.UI;
+using static Scenes;
 
 /// <summary>
 /// The game scene: the settings with the prefabs they name, the player rigs under the camera rig, the
@@ -249,13 +250,5 @@ public static class GameScene
         Transform button = Ui(parent, name, typeof(Button));
         Ui(button, "UI_Text_Amount", typeof(Text));
         return button;
-    }
-
-    internal static Transform Ui(Transform parent, string name, params System.Type[] components)
-    {
-        GameObject go = Scenes.Child(parent, name);
-        go.AddComponent<RectTransform>();
-        foreach (System.Type type in components) go.AddComponent(type);
-        return go.transform;
     }
 }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityIAP;
+using static Scenes;
 
 /// <summary>
 /// The menu scene: the settings, the skin preview and the front canvas with the menu's screens and dialogs, each
@@ -46,7 +47,7 @@ public static class MenuScene
         // the squad: a card per squadmate and the info panel that sells and equips
         foreach (SquadSetting squad in settings.squad)
         {
-            Transform card = Ui(front, "UI_Panel_Squad/UI_Panel_Squadmates/" + squad.squadmateName).transform;
+            Transform card = Ui(front, "UI_Panel_Squad/UI_Panel_Squadmates/" + squad.squadmateName);
             Add<Text>(card, "UI_Panel_Bar/UI_Panel_Name/UI_Text_Name", "UI_Panel_Bar/UI_Panel_Level/UI_Text_Level",
                 "UI_Panel_SquadmateInfo/UI_Text_GunName", "UI_Panel_SquadmateInfo/UI_Text_Power", "UI_Panel_SquadmateInfo/UI_Text_MaxPower",
                 "UI_Panel_SquadmateInfo/UI_Text_HP", "UI_Panel_SquadmateInfo/UI_Text_MaxHP", "UI_Image_Squadmate/UI_Panel_Unlock_Level/UI_Text_Unlock_Level");
@@ -54,7 +55,7 @@ public static class MenuScene
             Add<RectTransform>(card, "UI_Image_Equip", "UI_Panel_Active");
             card.gameObject.AddComponent<UISquadmate>().gunType = squad.gunType;
         }
-        Transform info = Ui(front, "UI_Panel_Squad/UI_Panel_SquadmateInfo").transform;
+        Transform info = Ui(front, "UI_Panel_Squad/UI_Panel_SquadmateInfo");
         Add<Text>(info, "UI_Panel_Properties/UI_Text_Name", "UI_Panel_Properties/UI_Panel_Property/UI_Panel_Value/Value");
         Add<Text>(info, "UI_Button_Money_Buy/UI_Text_Money", "UI_Button_Gold_Buy/UI_Text_Money");
         Add<RectTransform>(info, "UI_Button_Equip", "UI_Button_Unequip");
@@ -63,13 +64,13 @@ public static class MenuScene
         // the skins: a tile per skin, the info panel, and the preview with one mesh per skin
         for (int i = 0; i < settings.playerSkins.Length; i++)
         {
-            Transform tile = Ui(front, "UI_Panel_Skins/UI_Panel_SkinList/" + settings.playerSkins[i].name).transform;
+            Transform tile = Ui(front, "UI_Panel_Skins/UI_Panel_SkinList/" + settings.playerSkins[i].name);
             Add<Text>(tile, "UI_Panel_SkinInfo/UI_Panel_Price/UI_Text_Price", "UI_Panel_SkinInfo/UI_Panel_Gold/UI_Text_Price");
             Add<Image>(tile, "UI_Image_Skin");
             Add<RectTransform>(tile, "UI_Image_Equip", "UI_Panel_Active");
             tile.gameObject.AddComponent<UISkin>().skinID = i;
         }
-        Transform skinInfo = Ui(front, "UI_Panel_Skins/UI_Panel_SkinInfo").transform;
+        Transform skinInfo = Ui(front, "UI_Panel_Skins/UI_Panel_SkinInfo");
         Add<Text>(skinInfo, "UI_Panel_Properties/UI_Text_SkinName", "UI_Panel_Properties/UI_Panel_Property_Sex/Value", "UI_Panel_Properties/UI_Panel_Property_Age/Value");
         Add<Text>(skinInfo, "UI_Button_Money_Buy/UI_Text_Money", "UI_Button_Gold_Buy/UI_Text_Money");
         Add<RectTransform>(skinInfo, "UI_Button_Equip");
@@ -81,19 +82,19 @@ public static class MenuScene
         // the supplies: a tile per supply and the info panel
         foreach (SupplySetting supply in settings.supplies)
         {
-            Transform tile = Ui(front, "UI_Panel_Supplies/UI_Panel_SupplyList/" + supply.supplyType).transform;
+            Transform tile = Ui(front, "UI_Panel_Supplies/UI_Panel_SupplyList/" + supply.supplyType);
             Add<Text>(tile, "UI_Panel_SupplyInfo/UI_Panel_Price/UI_Text_Price", "UI_Panel_SupplyInfo/UI_Panel_Gold/UI_Text_Price",
                 "UI_Panel_SupplyInfo/UI_Text_Description", "UI_Image_Supply/UI_Panel_Count/UI_Text_Count");
             Add<Image>(tile, "UI_Image_Supply");
             Add<RectTransform>(tile, "UI_Panel_Active");
             tile.gameObject.AddComponent<UISupply>().supplyType = supply.supplyType;
         }
-        Transform supplyInfo = Ui(front, "UI_Panel_Supplies/UI_Panel_SupplyInfo").transform;
+        Transform supplyInfo = Ui(front, "UI_Panel_Supplies/UI_Panel_SupplyInfo");
         Add<Text>(supplyInfo, "UI_Panel_Properties/UI_Text_SupplyName", "UI_Panel_Properties/UI_Panel_Property/Value", "UI_Panel_Properties/UI_Text_Description");
         supplyInfo.gameObject.AddComponent<UISupplyInfo>();
 
         // the dialogs, hidden until opened
-        Transform details = Ui(front, "UI_Panel_SquadmateDetails").transform;
+        Transform details = Ui(front, "UI_Panel_SquadmateDetails");
         Add<Text>(details, "UI_Text_Name", "UI_Panel_Squadmate/UI_Text_GunName", "UI_Panel_Squadmate/UI_Panel_Level/UI_Text_Level",
             "UI_Panel_Upgrade/UI_Panel_Action/UI_Button_Upgrade/UI_Text_Price", "UI_Panel_Upgrade/UI_Panel_Action/UI_Button_Upgrade_Gold/UI_Text_Price", "UI_Panel_Upgrade/UI_Text_Description");
         Add<Image>(details, "UI_Panel_Avatar/UI_Image_Squad");
@@ -111,7 +112,7 @@ public static class MenuScene
         Add<RectTransform>(button, "UI_Image_Equipped").gameObject.SetActive(false); // saved hidden: only owned ones set it
         button.gameObject.AddComponent<UISquadmateButton>();
         Add<RectTransform>(front, "UI_Panel_SquadmateDialog/UI_Panel_Popup/UI_Panel_Squadmates");
-        Transform dialogInfo = Ui(front, "UI_Panel_SquadmateDialog/UI_Panel_Popup/UI_Panel_SquadmateInfo").transform;
+        Transform dialogInfo = Ui(front, "UI_Panel_SquadmateDialog/UI_Panel_Popup/UI_Panel_SquadmateInfo");
         Add<Text>(dialogInfo, "UI_Text_Level", "UI_Text_Name", "UI_Text_Gun", "UI_Text_Power", "UI_Text_HP", "UI_Button_Select/Text");
         Add<Button>(dialogInfo, "UI_Button_Select", "UI_Button_Unlock");
         Add<UISquadmateDialog>(front, "UI_Panel_SquadmateDialog").uiButtonSquadmatePrefab = button;
@@ -121,7 +122,7 @@ public static class MenuScene
 
         for (int i = 0; i < settings.moneyPack.Length; i++)
         {
-            Transform tile = Ui(front, "UI_Panel_Purchase/" + (Pack)i).transform;
+            Transform tile = Ui(front, "UI_Panel_Purchase/" + (Pack)i);
             Add<Text>(tile, "UI_Panel_Amount/UI_Text_Amount", "UI_Text_Price");
             Add<Image>(tile, "UI_Image_Money");
             tile.gameObject.AddComponent<UIMoneyPack>().moneyPack = (Pack)i;
@@ -137,7 +138,7 @@ public static class MenuScene
             front.Find(hidden).gameObject.SetActive(false);
 
         // the tutorial, shown by UIController: its steps in order, each shown by UITutorial
-        for (int step = 1; step <= 3; step++) Ui(front, "UI_Tutorial/UI_Panel_Popup/UI_Panel_Tutorial/UI_Panel_Step" + step).SetActive(false);
+        for (int step = 1; step <= 3; step++) Ui(front, "UI_Tutorial/UI_Panel_Popup/UI_Panel_Tutorial/UI_Panel_Step" + step).gameObject.SetActive(false);
         Add<UITutorial>(front, "UI_Tutorial");
         front.Find("UI_Tutorial").gameObject.SetActive(false);
     }
@@ -146,18 +147,7 @@ public static class MenuScene
     static T Add<T>(Transform parent, params string[] paths) where T : Component
     {
         T added = null;
-        foreach (string path in paths) added = Ui(parent, path).AddComponent<T>();
+        foreach (string path in paths) added = Ui(parent, path).gameObject.AddComponent<T>();
         return added;
-    }
-
-    /// <summary>The UI object at a path below parent, made with its missing parents, each with a RectTransform.</summary>
-    static GameObject Ui(Transform parent, string path)
-    {
-        foreach (string name in path.Split('/'))
-        {
-            Transform next = parent.Find(name);
-            parent = next != null ? next : Scenes.Child(parent, name).AddComponent<RectTransform>();
-        }
-        return parent.gameObject;
     }
 }

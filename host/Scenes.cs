@@ -31,6 +31,21 @@ public static class Scenes
         return settings;
     }
 
+    /// <summary>
+    /// The UI object at a path below parent, made with its missing parents, each with a RectTransform, and given
+    /// the components.
+    /// </summary>
+    public static Transform Ui(Transform parent, string path, params Type[] components)
+    {
+        foreach (string name in path.Split('/'))
+        {
+            Transform next = parent.Find(name);
+            parent = next != null ? next : Child(parent, name).AddComponent<RectTransform>();
+        }
+        foreach (Type type in components) parent.gameObject.AddComponent(type);
+        return parent;
+    }
+
     /// <summary>A child object, parented before anything is added so that it wakes with its parent.</summary>
     public static GameObject Child(Transform parent, string name)
     {

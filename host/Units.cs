@@ -207,13 +207,13 @@ public static class Units
     static Transform HealthBar()
     {
         Transform bar = Engine.NewPrefab("EnemyHealthBar").AddComponent<RectTransform>();
-        GameScene.Ui(bar, "UI_Image_Health", typeof(Image));
-        GameScene.Ui(bar, "UI_Text_Health", typeof(Text));
-        Transform status = GameScene.Ui(bar, "UI_Panel_Status");
+        Scenes.Ui(bar, "UI_Image_Health", typeof(Image));
+        Scenes.Ui(bar, "UI_Text_Health", typeof(Text));
+        Transform status = Scenes.Ui(bar, "UI_Panel_Status");
         foreach (string text in new[] { "UI_Text_1", "UI_Text_2", "UI_Text_3" })
-            GameScene.Ui(status, text, typeof(Text));
+            Scenes.Ui(status, text, typeof(Text));
         foreach (string icon in new[] { "UI_Image_Grenade", "UI_Image_SmokeBomb", "UI_Image_RPG" })
-            GameScene.Ui(status, icon, typeof(Image));
+            Scenes.Ui(status, icon, typeof(Image));
         return bar;
     }
 }
