@@ -44,7 +44,7 @@ public static class MenuScene
         Add<Button>(front, "UI_Panel_Missions/UI_Button_Previous", "UI_Panel_Missions/UI_Button_Next");
         Add<UIMissionGroups>(front, "UI_Panel_Missions").missionGroupPrefab = group;
 
-        // the squad: a card per squadmate and the info panel that sells and equips
+        // the squad: a card per squadmate, the first one selected, and the info panel that sells and equips
         foreach (SquadSetting squad in settings.squad)
         {
             Transform card = Ui(front, "UI_Panel_Squad/UI_Panel_Squadmates/" + squad.squadmateName);
@@ -53,7 +53,9 @@ public static class MenuScene
                 "UI_Panel_SquadmateInfo/UI_Text_HP", "UI_Panel_SquadmateInfo/UI_Text_MaxHP", "UI_Image_Squadmate/UI_Panel_Unlock_Level/UI_Text_Unlock_Level");
             Add<Image>(card, "UI_Image_Squadmate");
             Add<RectTransform>(card, "UI_Image_Equip", "UI_Panel_Active");
-            card.gameObject.AddComponent<UISquadmate>().gunType = squad.gunType;
+            UISquadmate script = card.gameObject.AddComponent<UISquadmate>();
+            script.gunType = squad.gunType;
+            script.selected = squad == settings.squad[0];
         }
         Transform info = Ui(front, "UI_Panel_Squad/UI_Panel_SquadmateInfo");
         Add<Text>(info, "UI_Panel_Properties/UI_Text_Name", "UI_Panel_Properties/UI_Panel_Property/UI_Panel_Value/Value");
@@ -61,14 +63,16 @@ public static class MenuScene
         Add<RectTransform>(info, "UI_Button_Equip", "UI_Button_Unequip");
         info.gameObject.AddComponent<UISquadmateInfo>();
 
-        // the skins: a tile per skin, the info panel, and the preview with one mesh per skin
+        // the skins: a tile per skin, the first one selected, the info panel, and the preview with one mesh per skin
         for (int i = 0; i < settings.playerSkins.Length; i++)
         {
             Transform tile = Ui(front, "UI_Panel_Skins/UI_Panel_SkinList/" + settings.playerSkins[i].name);
             Add<Text>(tile, "UI_Panel_SkinInfo/UI_Panel_Price/UI_Text_Price", "UI_Panel_SkinInfo/UI_Panel_Gold/UI_Text_Price");
             Add<Image>(tile, "UI_Image_Skin");
             Add<RectTransform>(tile, "UI_Image_Equip", "UI_Panel_Active");
-            tile.gameObject.AddComponent<UISkin>().skinID = i;
+            UISkin script = tile.gameObject.AddComponent<UISkin>();
+            script.skinID = i;
+            script.selected = i == 0;
         }
         Transform skinInfo = Ui(front, "UI_Panel_Skins/UI_Panel_SkinInfo");
         Add<Text>(skinInfo, "UI_Panel_Properties/UI_Text_SkinName", "UI_Panel_Properties/UI_Panel_Property_Sex/Value", "UI_Panel_Properties/UI_Panel_Property_Age/Value");
@@ -79,7 +83,7 @@ public static class MenuScene
         for (int i = 0; i < settings.playerSkins.Length; i++) Scenes.Child(character, settings.playerSkins[i].meshName).SetActive(i == 0);
         canvas.AddComponent<UIController>().UI_Skin_3D = character.parent;
 
-        // the supplies: a tile per supply and the info panel
+        // the supplies: a tile per supply, the first one selected, and the info panel
         foreach (SupplySetting supply in settings.supplies)
         {
             Transform tile = Ui(front, "UI_Panel_Supplies/UI_Panel_SupplyList/" + supply.supplyType);
@@ -87,7 +91,9 @@ public static class MenuScene
                 "UI_Panel_SupplyInfo/UI_Text_Description", "UI_Image_Supply/UI_Panel_Count/UI_Text_Count");
             Add<Image>(tile, "UI_Image_Supply");
             Add<RectTransform>(tile, "UI_Panel_Active");
-            tile.gameObject.AddComponent<UISupply>().supplyType = supply.supplyType;
+            UISupply script = tile.gameObject.AddComponent<UISupply>();
+            script.supplyType = supply.supplyType;
+            script.selected = supply == settings.supplies[0];
         }
         Transform supplyInfo = Ui(front, "UI_Panel_Supplies/UI_Panel_SupplyInfo");
         Add<Text>(supplyInfo, "UI_Panel_Properties/UI_Text_SupplyName", "UI_Panel_Properties/UI_Panel_Property/Value", "UI_Panel_Properties/UI_Text_Description");

@@ -108,6 +108,7 @@ public static class Units
         Node(squad, "SquadNode", new Vector3(-3f, 0f, 0f));
         Node(squad, "SquadNode", new Vector3(3f, 0f, 0f));
         Node(squad, "SquadNode", new Vector3(-5f, 0f, -1f));
+        Node(squad, "SquadNode", new Vector3(5f, 0f, -1f));
     }
 
     static Transform Node(Transform parent, string name, Vector3 position)

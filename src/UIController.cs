@@ -40,7 +40,8 @@ public class UIController : MonoBehaviour {
 
 	public void ShowCustomDialog(Constants.MessageType type, string title, string message, string buttonText, Sprite image) {
 		Transform dialog = transform.FindChild("UI_Panel_Dialog");
-		dialog.FindChild("UI_Text_Title").GetComponent<Text>().text = title;
+		// A null title shows the one the message type's setting holds.
+		dialog.FindChild("UI_Text_Title").GetComponent<Text>().text = title ?? Global.GetMessageSetting(type).title;
 		dialog.FindChild("UI_Text_Message").GetComponent<Text>().text = message;
 		dialog.FindChild("UI_Button_Close").FindChild("Text").GetComponent<Text>().text = buttonText;
 		dialog.FindChild("UI_Image").GetComponent<Image>().sprite = image;

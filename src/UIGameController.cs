@@ -150,6 +150,7 @@ public class UIGameController : MonoBehaviour {
 			exp *= 2;
 		}
 		Global.AddMoney(Global.GetMoneyReward(groupId, missionId) + Global.CURRENT_BONUS_MONEY);
+		BroadcastMessage("UpdateMoneyEvent");
 		Global.AddPlayerExp(exp);
 		for(int objectiveId = 1; objectiveId <= 3; objectiveId++) {
 			if(Global.GetObjective(groupId, missionId, objectiveId).IsPassed()) {

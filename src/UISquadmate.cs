@@ -137,6 +137,14 @@ public class UISquadmate : MonoBehaviour {
 		selected = true;
 	}
 	
+	private void SelectSquadmateEvent(Constants.GunType gunType)
+	{
+		if(gunType == this.gunType)
+		{
+			SelectSquadmate();
+		}
+	}
+	
 	private void UnselectSquadmateEvent()
 	{
 		Transform active = transform.FindChild("UI_Panel_Active");

@@ -244,7 +244,7 @@ public class UISquadmateDetails : MonoBehaviour {
 	
 	public void ShowUnlockDialog()
 	{
-		Global.GetUIController().BroadcastMessage("ShowSquadmateInfoEvent", gunType);
+		Global.GetUIController().BroadcastMessage("SelectSquadmateEvent", gunType);
 		HideSquadmateDetails();
 	}
 	

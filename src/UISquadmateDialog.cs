@@ -141,7 +141,7 @@ public class UISquadmateDialog : MonoBehaviour
 	
 	public void Unlock()
 	{
-		Global.GetUIController().BroadcastMessage("ShowSquadmateInfoEvent", Global.GetSquadmate(squadmateId).gunType);
+		Global.GetUIController().BroadcastMessage("SelectSquadmateEvent", Global.GetSquadmate(squadmateId).gunType);
 		gameObject.SetActive(false);
 	}
 	

@@ -41,11 +41,12 @@ public static class Utils
     }
 
     /// <summary>
-    /// Puts a space before every capital, e.g. "SmokeBomb" gives " Smoke Bomb".
+    /// Puts a space between a lower-case letter and the capital after it, e.g. "SmokeBomb" gives "Smoke Bomb"
+    /// and "SMG" stays "SMG".
     /// </summary>
     public static string SplitCamelCase(string text)
     {
-        return Regex.Replace(text, "([A-Z])", " $1");
+        return Regex.Replace(text, "([a-z])([A-Z])", "$1 $2");
     }
 
     /// <summary>

@@ -52,7 +52,7 @@ public class MenuTests : GameTest
         Assert.False(Shown(city + "UI_Button_Unlock"));
         Assert.True(Interactable(city + "UI_Panel_Missions/UI_Panel_Mission2/UI_Button_Play"));
         Assert.False(Interactable(city + "UI_Panel_Missions/UI_Panel_Mission3/UI_Button_Play"));
-        Assert.Equal("Kill 5 enemies", Text(city + "UI_Panel_Missions/UI_Panel_Mission1/UI_Panel_Objective2/UI_Text_Objective"));
+        Assert.Equal("Kill 2 enemies", Text(city + "UI_Panel_Missions/UI_Panel_Mission1/UI_Panel_Objective2/UI_Text_Objective"));
         Assert.Equal("#FFF700FF", Color(city + "UI_Panel_Missions/UI_Panel_Mission1/UI_Panel_Objective1/UI_Image_Star"));
         Assert.Equal("#585858FF", Color(city + "UI_Panel_Missions/UI_Panel_Mission1/UI_Panel_Objective2/UI_Image_Star"));
 
@@ -133,6 +133,7 @@ public class MenuTests : GameTest
         Global.UpgradeSquadmate(GunType.AutoGun);
         Global.SetEquippedSquadmateID(new ArrayList { 0 });
         Program.Run("scene Menu");
+        Assert.Equal("RIFLEMAN", Text(SquadInfo + "UI_Panel_Properties/UI_Text_Name"));
         Assert.Equal("LVL2", Text(Squad + "Rifleman/UI_Panel_Bar/UI_Panel_Level/UI_Text_Level"));
         Assert.Equal(Global.GetHumanGunPower(Levels.LVL2, GunType.AutoGun).ToString(), Text(Squad + "Rifleman/UI_Panel_SquadmateInfo/UI_Text_Power"));
         Assert.Equal("240", Text(Squad + "Rifleman/UI_Panel_SquadmateInfo/UI_Text_HP"));
@@ -182,6 +183,7 @@ public class MenuTests : GameTest
         Call("UI_Panel_Squad/UI_Panel_SquadmateInfo", "Equip");
         Assert.Equal("You can't lead more than 3 squadmates.", Message());
         Assert.Equal("GOT IT", Text("UI_Panel_Dialog/UI_Button_Close/Text"));
+        Assert.Equal("OOPS", Text("UI_Panel_Dialog/UI_Text_Title"));
         Assert.Equal(3, Global.GetEquippedSquadmateID().Count);
     }
 
@@ -206,7 +208,11 @@ public class MenuTests : GameTest
         Assert.False(Shown(Details + "UI_Panel_Upgrade/UI_Panel_Action"));
         Call("UI_Panel_SquadmateDetails", "Train");
         Assert.False(Shown("UI_Panel_SquadmateDetails"));
+        Assert.True(Shown(Squad + "Gunner/UI_Panel_Active"));
+        Global.AddMoney(6000);
+        Call("UI_Panel_Squad/UI_Panel_SquadmateInfo", "BuyWithMoney");
         Assert.Equal("GUNNER", Text(SquadInfo + "UI_Panel_Properties/UI_Text_Name"));
+        Assert.True(Shown(SquadInfo + "UI_Button_Equip"));
 
         while (Global.UpgradeSquadmate(GunType.AutoGun)) { }
         Call(Squad + "Rifleman", "ShowTrainDialog");
@@ -230,7 +236,12 @@ public class MenuTests : GameTest
         Assert.False(Shown(Dialog + "UI_Panel_SquadmateInfo/UI_Button_Select"));
         Call("UI_Panel_SquadmateDialog", "Unlock");
         Assert.False(Shown("UI_Panel_SquadmateDialog"));
+        Assert.True(Shown(Squad + "Marksman/UI_Panel_Active"));
+        Run("pref DATAKEY_MONEY_TOTAL 4000");
+        Call("UI_Panel_Squad/UI_Panel_SquadmateInfo", "BuyWithMoney");
         Assert.Equal("MARKSMAN", Text(SquadInfo + "UI_Panel_Properties/UI_Text_Name"));
+        Assert.True(Shown(SquadInfo + "UI_Button_Equip"));
+        Assert.False(Shown(SquadInfo + "UI_Button_Money_Buy"));
 
         // Select/Unselect toggles equip, and the squad cards follow
         Run("show UI_Canvas_Front/UI_Panel_SquadmateDialog");
@@ -247,6 +258,7 @@ public class MenuTests : GameTest
     public void SkinsAreSelectedBoughtWithMoneyOrGoldAndEquippedAndThePreviewFollows()
     {
         Start("DATAKEY_MONEY_TOTAL 6000\nDATAKEY_GOLD_TOTAL 79");
+        Assert.Equal("DESERT RANGER", Text(Skins + "UI_Panel_SkinInfo/UI_Panel_Properties/UI_Text_SkinName"));
         Assert.True(Shown(Skins + "UI_Panel_SkinList/DesertRanger/UI_Image_Equip"));
         Assert.False(Shown(Skins + "UI_Panel_SkinList/DesertRanger/UI_Panel_SkinInfo/UI_Panel_Price"));
         Assert.Equal("8000", Text(Skins + "UI_Panel_SkinList/ArcticScout/UI_Panel_SkinInfo/UI_Panel_Price/UI_Text_Price"));
@@ -262,7 +274,7 @@ public class MenuTests : GameTest
         Call(Skins + "UI_Panel_SkinList/UrbanCommando", "SelectSkin");
         Assert.False(Shown(Skins + "UI_Panel_SkinList/ArcticScout/UI_Panel_Active"));
         Assert.True(Program.Find("UI_Skin_3D/SA_Character/SA_Char_Urban").activeSelf);
-        Assert.Contains("URBAN COMMANDO", Text(Skins + "UI_Panel_SkinInfo/UI_Panel_Properties/UI_Text_SkinName"));
+        Assert.Equal("URBAN COMMANDO", Text(Skins + "UI_Panel_SkinInfo/UI_Panel_Properties/UI_Text_SkinName"));
         Call(Skins + "UI_Panel_SkinInfo", "PurchaseWithMoney");
         Assert.Equal("$1,000", Text("UI_Panel_Top/UI_Text_Money"));
         Assert.EndsWith("Urban Commando.", Message());
@@ -282,7 +294,6 @@ public class MenuTests : GameTest
         Assert.Equal("300", Text(grenade + "UI_Panel_SupplyInfo/UI_Panel_Price/UI_Text_Price"));
         Assert.Equal("3", Text(grenade + "UI_Panel_SupplyInfo/UI_Panel_Gold/UI_Text_Price"));
         Assert.False(Shown(Supplies + "UI_Panel_SupplyList/Sniper_Bullet/UI_Panel_SupplyInfo/UI_Panel_Gold"));
-        Call(grenade, "SelectSupply");
         Assert.Equal("BOMB", Text(Supplies + "UI_Panel_SupplyInfo/UI_Panel_Properties/UI_Text_SupplyName"));
 
         Call(Supplies + "UI_Panel_SupplyInfo", "ShowBuyDialog");

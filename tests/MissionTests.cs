@@ -356,7 +356,7 @@ public class MissionTests : GameTest
     {
         Play();
         Global.CURRENT_BONUS_MONEY = 120;
-        Global.CURRENT_KILL_ENEMIES = 5;
+        Global.CURRENT_KILL_ENEMIES = 2;
         Global.GAME_STATUS = GameStatus.Win;
         Find("GameController").SendMessage("Event_GameCompleted");
         Wait(0.5f);
@@ -367,11 +367,12 @@ public class MissionTests : GameTest
         Assert.Equal("120", Text("UI_Panel_Result/UI_Panel_Bonus/UI_Panel_Amount/UI_Text_Bonus_Amount"));
         Assert.Equal("620", Text("UI_Panel_Result/UI_Panel_Total/UI_Panel_Money_Amount/UI_Text_TotalMoney"));
         Assert.Equal("50", Text("UI_Panel_Result/UI_Panel_Total/UI_Panel_Exp_Amount/UI_Text_TotalExp"));
-        Assert.Equal("Kill 5 enemies", Text("UI_Panel_Result/UI_Panel_Target2/UI_Text_Target"));
+        Assert.Equal("Kill 2 enemies", Text("UI_Panel_Result/UI_Panel_Target2/UI_Text_Target"));
         Assert.True(Find("UI_Game_Controller/UI_Panel_Result/UI_Panel_Target2/UI_Panel_Passed").activeSelf);
         Assert.False(Find("UI_Game_Controller/UI_Panel_Result/UI_Panel_Target3/UI_Panel_Passed").activeSelf);
 
         Assert.Equal(620, Global.GetCurrentMoney());
+        Assert.Equal("$620", Text("UI_Text_Money"));
         Assert.Equal(50, Global.GetPlayerExp());
         Assert.Equal(new[] { true, true, false }, new[] { Global.IsCollectedObjectiveStar(0, 0, 1), Global.IsCollectedObjectiveStar(0, 0, 2), Global.IsCollectedObjectiveStar(0, 0, 3) });
         Assert.Equal(4, Global.GetCurrentEnergy());

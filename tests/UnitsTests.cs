@@ -246,6 +246,7 @@ public class UnitJobTests : UnitTest
         Wait(5f);
         Block bomber = Live<Block>()[0], corpsman = Live<Block>()[1];
         Assert.Equal(EnemyType.Corpsman, corpsman.GetComponent<BlockAI>().type);
+        Assert.Equal("SMG", Texts(corpsman.transform.Find("EnemyHealthBar(Clone)/UI_Panel_Status"))[1]);
         Aim(bomber.transform.position + Vector3.up);
         Fire();
         Wait(0.5f);
@@ -315,19 +316,18 @@ public class UnitJobTests : UnitTest
     [Fact]
     public void EquippedSquadmatesTakeTheSquadNodesFightAreShotAtAndShowTheirHp()
     {
-        Global.SetEquippedSquadmateID(new ArrayList { 0, 1 });
+        Global.SetEquippedSquadmateID(new ArrayList { 0, 1, 2, 3 });
         Play(0, 0);
         Wait(3f);
         List<Block> squad = new List<Block>(), enemies = new List<Block>();
         foreach (Block soldier in Live<Block>()) (soldier.layer == 13 ? squad : enemies).Add(soldier);
         Wait(12f);
-        Assert.Equal(2, squad.Count);
+        Assert.Equal(4, squad.Count);
         Transform nodes = GameObject.Find("AI_SquadNodes").transform;
-        Assert.Equal(nodes.GetChild(0).position, squad[0].transform.position);
-        Assert.Equal(nodes.GetChild(1).position, squad[1].transform.position);
+        for (int i = 0; i < 4; i++) Assert.Equal(nodes.GetChild(i).position, squad[i].transform.position);
         // the player never fires: only the squad hurts the enemies
         Assert.True(enemies[0].hp < enemies[0].MaxHP && enemies[1].hp < enemies[1].MaxHP);
-        Assert.True(squad[0].hp < squad[0].MaxHP || squad[1].hp < squad[1].MaxHP);
+        Assert.Contains(squad, soldier => soldier.hp < soldier.MaxHP);
         Assert.Equal((float)squad[0].hp / squad[0].MaxHP, Fill("UI_Panel_Squad/UI_Image_Squadmate1"));
         Assert.Equal((float)squad[1].hp / squad[1].MaxHP, Fill("UI_Panel_Squad/UI_Image_Squadmate2"));
         Assert.Equal("", errors.ToString());
@@ -349,7 +349,7 @@ public class UnitJobTests : UnitTest
         Do("scene Menu");
         Assert.Equal(500 + 60, Global.GetCurrentMoney());
         Assert.Equal(50, Global.GetPlayerExp());
-        Assert.Equal(2, Global.GetPlayerStarCount());
+        Assert.Equal(3, Global.GetPlayerStarCount());
         Assert.True(Global.IsPlayableMission(0, 1));
         Assert.Equal("", errors.ToString());
     }
