@@ -334,6 +334,9 @@ public class Block : AIMonoBehaviour {
 			timePerRound			-= delayShootTime;
 		}
 
+		if (this.status == Constants.EnemyStatus.Death)
+			yield break;
+
 		this.gunScript.gunnerPosition = this.transform.position;
 		this.gunScript.ShootTarget(target);
 		yield return new WaitForSeconds(timePerRound);
@@ -494,8 +497,11 @@ public class Block : AIMonoBehaviour {
 		// total stays the same.
 		float throwTime				= 2.09f;
 
-		if (this.explosiveScript.Amount <= 0)
+		if (this.explosiveScript.Amount <= 0) {
+			this._throwing			= false;
+			this.transform.SendMessage("Event_ThrowDone");
 			yield break;
+		}
 
 		// Swaps the animator to the throwing pose. The gun type is restored after the throw.
 		this.blockAnimator.SetInteger(Constants.AniEnemyParams.WeaponType_int.ToString(), 10);

@@ -923,10 +923,9 @@ public class GameController : MonoBehaviour
 		}
 		
 		Global.SubMoney(moneyMustBeSub);
-		// The purchase replaces the total stored for this gun rather than adding to it, which is
-		// valid only because the reserve was empty.
-		Global.SetTotalBullet(gunType, buyBullets);
-		GameController.GetPlayerScript().SetGunTotalAmmo(buyBullets);
+		// The reserve is empty, so the new total is the rounds in the gun plus those bought.
+		Global.SetTotalBullet(gunType, curMagazine + buyBullets);
+		GameController.GetPlayerScript().SetGunTotalAmmo(curMagazine + buyBullets);
 		GameController.GetUIController().BroadcastMessage("UpdateMoneyEvent");
 		GameController.GetUIController().BroadcastMessage("Event_UpdateGunBullet");
 		

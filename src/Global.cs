@@ -596,6 +596,7 @@ public static class Global
         if (source == null || clip == null || !source.isActiveAndEnabled)
         {
             Debug.LogWarning("AudioSource or Clip is null");
+            return;
         }
 
         // The sound setting is checked after the warning, so the warning is still logged when the
@@ -615,6 +616,7 @@ public static class Global
         if (source == null || clip == null || !source.isActiveAndEnabled)
         {
             Debug.LogWarning("AudioSource or Clip is null");
+            return;
         }
 
         if (!GetSoundValue())

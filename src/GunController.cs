@@ -181,7 +181,7 @@ public class GunController : MonoBehaviour
         if (aimTrail != null)
         {
             aimTrail.SetPosition(0, aimTrail.transform.position);
-            aimTrail.SetPosition(1, aimTrail.transform.forward * 50);
+            aimTrail.SetPosition(1, aimTrail.transform.position + aimTrail.transform.forward * 50);
         }
     }
 
@@ -355,6 +355,7 @@ public class GunController : MonoBehaviour
         {
             gunShot.gameObject.SetActive(true);
         }
+        int bulletDamage = damage;
         if (animationType == Constants.GunAnimationType.Launcher)
         {
             var obj = transform.FindChild("Weapon_Launcher_Bullet");
@@ -362,7 +363,7 @@ public class GunController : MonoBehaviour
             {
                 obj.gameObject.SetActive(false);
             }
-            damage = Mathf.RoundToInt(damage / bullets.Length);
+            bulletDamage = Mathf.RoundToInt(damage / bullets.Length);
         }
 
         foreach (var t in bullets)
@@ -382,7 +383,7 @@ public class GunController : MonoBehaviour
             Vector3 lookPos = offset + v3LookPoint;
             bulletObj.LookAt(lookPos);
             Bullet bullet = bulletObj.GetComponent<Bullet>();
-            bullet.damage = damage;
+            bullet.damage = bulletDamage;
             // Shots aimed at a target never deal critical damage. Each clone also gets
             // damageTarget, because the templates keep the target from their first load.
             bullet.criticalRate = 0f; //暴击
@@ -442,7 +443,7 @@ public class GunController : MonoBehaviour
         }
 
         //step 1: consider reserve ammo
-        int reserveAmmo = Mathf.Min(magazineSize, totalAmmo);
+        int reserveAmmo = Mathf.Min(magazineSize, totalAmmo - ammo);
         //step 2: consider refill ammo
         int refreshAmmo = Mathf.Min(magazineSize - ammo, reserveAmmo);
         ammo += refreshAmmo;

@@ -202,6 +202,7 @@ public class Helicopter : AIMonoBehaviour
 			timePerRound -= delayShootTime;
 		}
 
+		if (status == Constants.EnemyStatus.Death) yield break;
 		gunScript.ShootTarget(target);
 		
 		// recoil

@@ -149,8 +149,8 @@ public class Player : MonoBehaviour
 		int ammo = gunScript.GetTotalAmmo();
 		int inGun = gunScript.GetAmmoInGun();
 		
-		Global.SetTotalBullet(Global.GetPrimaryGun(), ammo);
-		Global.SetInGunBullet(Global.GetPrimaryGun(), inGun);
+		Global.SetTotalBullet(gunScript.gunType, ammo);
+		Global.SetInGunBullet(gunScript.gunType, inGun);
 	}
 	
 	private void SaveExplosiveData ()
@@ -165,9 +165,9 @@ public class Player : MonoBehaviour
 		int ammo = Global.GetTotalBullet(gunType);
 		int inGun = Global.GetInGunBullet(gunType);
 		
-		// The magazine is topped up from the stored total without taking from it. Clip 30, total
-		// 100, in gun 10 gives 10 + min(20, 30) = 30. Clip 30, total 5, in gun 10 gives 15.
-		int maxAmmo = Mathf.Min(ammoSetting, ammo);
+		// The magazine is topped up from the rounds of the stored total outside it. Clip 30, total
+		// 100, in gun 10 gives 10 + min(20, 30) = 30. Clip 30, total 15, in gun 10 gives 15.
+		int maxAmmo = Mathf.Min(ammoSetting, ammo - inGun);
 		int innitalAmmo = Mathf.Min(ammoSetting - inGun, maxAmmo);
 		inGun = inGun + innitalAmmo;
 		

@@ -232,6 +232,7 @@ public class Tank : AIMonoBehaviour {
 			// wait after the shot is 1.5 s.
 			timePerRound -= delayShootTime;
 		}
+		if(status == Constants.EnemyStatus.Death) yield break;
 		gunScript.ShootTarget (target);
 		yield return new WaitForSeconds (timePerRound);
 
@@ -343,9 +344,8 @@ public class Tank : AIMonoBehaviour {
 				_max = 30f;
 			}
 			gunRotationValue += _step;
-			// Only the Y Euler angle is driven; gunRotationValue holds the real angle because
-			// localRotation.x and .z are quaternion parts, not angles.
-			gunObject.localRotation = Quaternion.Euler(gunObject.localRotation.x, gunRotationValue, gunObject.localRotation.z);
+			// Only the Y Euler angle is driven; the turret keeps its own pitch and roll.
+			gunObject.localRotation = Quaternion.Euler(gunObject.localRotation.eulerAngles.x, gunRotationValue, gunObject.localRotation.eulerAngles.z);
 		}
 
 		transform.SendMessage("Event_LookUpDone", SendMessageOptions.RequireReceiver);

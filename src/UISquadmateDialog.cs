@@ -147,8 +147,8 @@ public class UISquadmateDialog : MonoBehaviour
 	
 	public void Equip()
 	{
-		// Toggles this id: it is removed if equipped, otherwise added, and the list is written
-		// back as a whole.
+		// Toggles this id: it is removed if equipped, otherwise added up to three, and the list is
+		// written back as a whole.
 		ArrayList equippedIds = Global.GetEquippedSquadmateID();
 		if(Global.IsEquippedSquadmate(squadmateId))
 		{
@@ -156,6 +156,11 @@ public class UISquadmateDialog : MonoBehaviour
 		}
 		else 
 		{
+			if(equippedIds.Count >= 3)
+			{
+				Global.GetUIController().ShowCustomDialog(Constants.MessageType.UnknownError,null,"You can't lead more than 3 squadmates.","GOT IT",Global.GetSquadmate(squadmateId).coverImage);
+				return;
+			}
 			equippedIds.Add(squadmateId);
 		}
 		Global.SetEquippedSquadmateID(equippedIds);
@@ -164,7 +169,7 @@ public class UISquadmateDialog : MonoBehaviour
 		LoadSquadmateList(squadmateId);
 		Global.BroadcastMessageToUI("Event_UpdateSquadmateInfo");
 		
-		AnalyticNetworks.LogEvent("UseSupplyItem", "EquipSquadmate", "Equip Squadmate " + squadmateId, 1);
+		AnalyticNetworks.LogEvent("UseSupplyItem", "EquipSquadmate", (Global.IsEquippedSquadmate(squadmateId) ? "Equip" : "Unequip") + " Squadmate " + squadmateId, 1);
 	}
 	
 	private void Event_UpdateSquadmateInfo()

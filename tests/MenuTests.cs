@@ -252,6 +252,12 @@ public class MenuTests : GameTest
         Call("UI_Panel_SquadmateDialog", "Equip");
         Assert.Equal("SELECT", Text(Dialog + "UI_Panel_SquadmateInfo/UI_Button_Select/Text"));
         Assert.False(Shown(Squad + "Rifleman/UI_Image_Equip"));
+
+        // a fourth is refused, as on the squad screen
+        Global.SetEquippedSquadmateID(new ArrayList { 1, 2, 3 });
+        Call("UI_Panel_SquadmateDialog", "Equip");
+        Assert.Equal("You can't lead more than 3 squadmates.", Message());
+        Assert.Equal(new ArrayList { 1, 2, 3 }, Global.GetEquippedSquadmateID());
     }
 
     [Fact]

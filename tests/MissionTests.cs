@@ -121,6 +121,26 @@ public class MissionTests : GameTest
         Assert.Equal(910, Global.GetCurrentMoney());
         Assert.Equal(30, Player.GetGunAmmo());
         Assert.Equal(30, Global.GetTotalBullet(GunType.Player_AutoGun3));
+
+        // the rounds in the gun are part of the total: a reload, the next mission and a refill bought
+        // for a part-filled magazine load only the rounds the total holds
+        Global.SetSupplyAmount(SupplyType.Assault_Bullet, 40);
+        Play();
+        Hud("Fire_OnDown");
+        Wait(2f);
+        Hud("Fire_OnUp");
+        Hud("Reload_OnDown");
+        Wait(3f);
+        int total = Global.GetTotalBullet(GunType.Player_AutoGun3);
+        Assert.InRange(total, 15, 25);
+        Assert.Equal(total, Player.GetGunAmmo());
+        Play();
+        Assert.Equal(total, Player.GetGunAmmo());
+        Hud("Reload_OnDown");
+        Wait(3f);
+        Assert.Equal(30, Player.GetGunAmmo());
+        Assert.Equal(30, Global.GetTotalBullet(GunType.Player_AutoGun3));
+        Assert.Equal(910 - 3 * (30 - total), Global.GetCurrentMoney());
     }
 
     [Fact]
@@ -148,6 +168,18 @@ public class MissionTests : GameTest
         Global.SetSupplyAmount(SupplyType.Assault_Bullet, 100);
         Global.SetSupplyAmount(SupplyType.Sniper_Bullet, 10);
         Play();
+        // rounds fired as the switch starts are the rifle's, and the sniper keeps its own
+        Hud("SwitchGun_OnDown");
+        Hud("Fire_OnDown");
+        Hud("Fire_OnUp");
+        Wait(1.5f);
+        Assert.Equal(5, Player.GetGunAmmo());
+        Assert.Equal(10, Global.GetTotalBullet(GunType.Player_Sniper2));
+        Assert.Equal(70 + Global.GetInGunBullet(GunType.Player_AutoGun3), Global.GetTotalBullet(GunType.Player_AutoGun3));
+        Assert.True(Global.GetInGunBullet(GunType.Player_AutoGun3) < 30);
+        Hud("SwitchGun_OnDown");
+        Wait(1.5f);
+
         Hud("Fire_OnDown");
         Wait(0.49f);
         Hud("Fire_OnUp");

@@ -210,6 +210,48 @@ public class UnitJobTests : UnitTest
     }
 
     [Fact]
+    public void AGunshipAndASoldierKilledWhileTakingAimFireNoShot()
+    {
+        // each dies while another enemy fights on, so the mission goes on and a late shot would fire
+        Hashtable rocket = new Hashtable { { "damage", 100000 }, { "distance", 10f } };
+        Play(2, 0);
+        Helicopter gunship = null;
+        GunController gun = null;
+        float attack = 0f;
+        int ammo = -1;
+        Wait(40f, () =>
+        {
+            foreach (Helicopter helicopter in Live<Helicopter>()) { gunship = helicopter; if (gunship.GetComponent<Heard>() == null) gunship.gameObject.AddComponent<Heard>(); }
+            if (attack == 0f && gunship != null && gunship.GetComponent<Heard>().all.Exists(step => step.StartsWith("Attack"))) attack = Time.time;
+            // the gunship takes aim 0.25 s into its attack and fires after another 0.25 s and its delay
+            if (ammo < 0 && attack > 0f && Time.time >= attack + 0.35f)
+            {
+                gun = gunship.transform.Find("Helicopter_Gun").GetComponent<GunController>();
+                ammo = gun.GetAmmoInGun();
+                gunship.SendMessage("Event_HitRPG", rocket);
+            }
+        });
+        Assert.Equal(ammo, gun.GetAmmoInGun());
+
+        // a sniper is killed as it raises its gun
+        Play(0, 1);
+        Block sniper = null;
+        ammo = -1;
+        Wait(20f, () =>
+        {
+            foreach (Block soldier in Live<Block>()) if (soldier.GetComponent<BlockAI>().type == EnemyType.Sniper) sniper = soldier;
+            if (ammo < 0 && sniper != null && sniper.transform.GetChild(0).GetComponent<Animator>().GetBool("Shoot_b"))
+            {
+                gun = sniper.GetComponentsInChildren<GunController>()[0];
+                ammo = gun.GetAmmoInGun();
+                sniper.SendMessage("Event_HitRPG", rocket);
+            }
+        });
+        Assert.Equal(ammo, gun.GetAmmoInGun());
+        Assert.Equal("", errors.ToString());
+    }
+
+    [Fact]
     public void LookingAtAUnitShowsItsStatusAndLookingAwayHidesIt()
     {
         Play(0, 2);
