@@ -501,7 +501,7 @@ public class Tank : AIMonoBehaviour {
 			// past the target.
 			if((delta >= 0f && currentValue > targetValue) || (delta < 0f && currentValue < targetValue)) currentValue = targetValue;
 			gunRotationValue = currentValue;
-			gunObject.localRotation = Quaternion.Euler(gunObject.localRotation.x, currentValue, gunObject.localRotation.z);
+			gunObject.localRotation = Quaternion.Euler(gunObject.localRotation.eulerAngles.x, currentValue, gunObject.localRotation.eulerAngles.z);
 		}
 	}
 
@@ -520,7 +520,7 @@ public class Tank : AIMonoBehaviour {
 		var targetValue = currentValue + hAngle;
 
 		gunRotationValue = targetValue;
-		gunObject.localRotation = Quaternion.Euler(gunObject.localRotation.x, targetValue, gunObject.localRotation.z);
+		gunObject.localRotation = Quaternion.Euler(gunObject.localRotation.eulerAngles.x, targetValue, gunObject.localRotation.eulerAngles.z);
 	}
 
 	private IEnumerator AI_SimulateShoot(Transform target, float duration)
