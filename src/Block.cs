@@ -159,7 +159,7 @@ public class Block : AIMonoBehaviour {
 	////////////////////////////////////////////////////////////////////////////
 	void UI_UpdateSquadmateHP() {
 		// Only layer 13 squadmates feed the squad HP widgets.
-		if (this.layer != 13)
+		if (this.layer != (int)Constants.ObjectLayers.Squad)
 			return;
 
 		// This is the fraction of health left, for example hp 45 of MaxHP 90 gives 0.5.
@@ -791,7 +791,7 @@ public class Block : AIMonoBehaviour {
 
 		Vector3 v3Target				= Vector3.zero;
 		// Squadmates fire at a random live enemy, aiming 1.5 units above its pivot.
-		if (this.layer == 13) {
+		if (this.layer == (int)Constants.ObjectLayers.Squad) {
 			if (this.gameController.playingEnemies.Count <= 0) {
 				this.transform.SendMessage("Event_AttackDone");
 				yield break;
@@ -810,7 +810,7 @@ public class Block : AIMonoBehaviour {
 			if(this.gunScript != null)
 				this.gunScript.damageTarget = Constants.DamageTarget.Enemy;
 		}
-		else if (this.layer == 9) {
+		else if (this.layer == (int)Constants.ObjectLayers.Enemy) {
 			// Range(1, 100) gives 1 to 99, so about 40 of 99 attacks go to a squadmate when any
 			// exist. RPG carriers never take this branch.
 			int rand					= UnityEngine.Random.Range(1, 100);
@@ -1017,7 +1017,7 @@ public class Block : AIMonoBehaviour {
 		Collider[] hitColliders 		= Physics.OverlapSphere(this.transform.position, damagePower);
 		foreach (var hitCollider in hitColliders) {
 			int hitLayer				= hitCollider.gameObject.layer;
-			if (hitLayer != 9)
+			if (hitLayer != (int)Constants.ObjectLayers.Enemy)
 				continue;
 
 			var enemyColliderScript		= hitCollider.transform.GetComponent<EnemyCollider>();
@@ -1108,7 +1108,7 @@ public class Block : AIMonoBehaviour {
 			deathType			= Constants.AniEnemyDeath.Front;
 		
 		// Only headshots from layer 8 get the 1.2 bonus, for example 50 becomes 60.
-		if (bodyPart == Constants.EnemyPart.Head && gunner == 8) {
+		if (bodyPart == Constants.EnemyPart.Head && gunner == (int)Constants.ObjectLayers.Player) {
 			damage					= Mathf.RoundToInt(((float)damage) * 1.2f);
 			hp						-= damage;
 
@@ -1147,7 +1147,7 @@ public class Block : AIMonoBehaviour {
 			clone.parent				= blockObject;
 
 			// Floating damage numbers appear only for layer 8 shots.
-			if (gunner == 8) {
+			if (gunner == (int)Constants.ObjectLayers.Player) {
 				var hitPos				= Camera.main.WorldToScreenPoint(hitPoint);
 				if (ScoreFlash.Instance != null)
 					ScoreFlash.Instance.PushScreen(hitPos, healthString, fontColor);
@@ -1178,7 +1178,7 @@ public class Block : AIMonoBehaviour {
 				else
 					deathType	= Constants.AniEnemyDeath.Fly;
 
-				Death(deathType, Constants.EnemyPart.Body, Constants.WeaponType.Grenade, 8);
+				Death(deathType, Constants.EnemyPart.Body, Constants.WeaponType.Grenade, (int)Constants.ObjectLayers.Player);
 			}
 
 		}
@@ -1214,7 +1214,7 @@ public class Block : AIMonoBehaviour {
 			else
 				deathType	= Constants.AniEnemyDeath.Fly;
 
-			Death(deathType, Constants.EnemyPart.Body, Constants.WeaponType.RPG, 8);
+			Death(deathType, Constants.EnemyPart.Body, Constants.WeaponType.RPG, (int)Constants.ObjectLayers.Player);
 		}
 
 		UI_UpdateSquadmateHP();
@@ -1388,7 +1388,7 @@ public class Block : AIMonoBehaviour {
 
 		// Enemies report the kill with the body part, weapon and shooter layer. Squadmates refresh
 		// their widget and leave the target list enemies pick from.
-		if (this.layer == 9) {
+		if (this.layer == (int)Constants.ObjectLayers.Enemy) {
 			var info							= new Hashtable();
 			info.Add("EnemyTransform", 			this.transform);
 			info.Add("EnemyPart", 				enemyPart);
@@ -1396,7 +1396,7 @@ public class Block : AIMonoBehaviour {
 			info.Add("GunnerLayer", 			gunnerLayer);
 			gameControllerObj.SendMessage("Event_EnemyDeath", info, SendMessageOptions.DontRequireReceiver);
 		}
-		else if (this.layer == 13) {
+		else if (this.layer == (int)Constants.ObjectLayers.Squad) {
 			UI_UpdateSquadmateHP();
 			Global.SQUAD_SELECTED_HUMANS.Remove(this.transform);
 		}

@@ -30,7 +30,7 @@ public class GunController : MonoBehaviour
     [HideInInspector] public Constants.DamageTarget damageTarget;//伤害目标
 
     [HideInInspector] public Vector3 gunnerPosition = Vector3.zero;
-    [HideInInspector] public int gunnerLayer = 8;//使用枪支的层
+    [HideInInspector] public int gunnerLayer = (int)Constants.ObjectLayers.Player;//使用枪支的层
 
     private Transform[] bullets; //枪口位置
     private Transform gunShot; //枪射击效果 
@@ -124,7 +124,7 @@ public class GunController : MonoBehaviour
 
         // Layer 8 marks the player. ShootCenter checks it to pick the player sound, trail width
         // and shell ejection.
-        gunnerLayer = 8;  //先前拿枪的只有玩家 玩家的Layer 为8
+        gunnerLayer = (int)Constants.ObjectLayers.Player;  //先前拿枪的只有玩家 玩家的Layer 为8
 
         LoadBullets(target); //预加载子弹
 
@@ -151,14 +151,14 @@ public class GunController : MonoBehaviour
         accuracy = Global.GetHumanAccuracyByLevel(gunnerLevel, gunType);
         if (target == Constants.DamageTarget.Enemy)
         {
-            gunnerLayer = 13; //怪兽的Layer为13
+            gunnerLayer = (int)Constants.ObjectLayers.Squad; //怪兽的Layer为13
             int[] accs = Global.GetAccuracyArray(gunType); //Layer没有人时使用时 精准度是最高的
             // Squadmates, who aim at enemies, take the last entry of the accuracy table.
             accuracy = accs[accs.Length - 1];
         }
         else
         {
-            gunnerLayer = 9; //玩家所受伤害的Layer为9
+            gunnerLayer = (int)Constants.ObjectLayers.Enemy; //玩家所受伤害的Layer为9
         }
         damageTarget = target;
         LoadBullets(target);
@@ -221,7 +221,7 @@ public class GunController : MonoBehaviour
         // Player shots play as a 2D sound with pitch scaled by Time.timeScale, so slow motion
         // lowers the pitch. The PlayOneShot scale of 0.9 / volume cancels the source volume, so
         // the shot always plays at about 0.9.
-        if (gunnerLayer == 8) //玩家的属性
+        if (gunnerLayer == (int)Constants.ObjectLayers.Player) //玩家的属性
         {
             audioSource.clip = shootSound;
             audioSource.pitch = UnityEngine.Random.Range(0.96f * Time.timeScale, 1.0f * Time.timeScale);
@@ -306,7 +306,7 @@ public class GunController : MonoBehaviour
             bullet.gunClass = gunClass;
             bullet.damageRadius = damageRadius;
 
-            if (gunnerLayer == 8)
+            if (gunnerLayer == (int)Constants.ObjectLayers.Player)
             {
                 TrailRenderer rend = bulletObj.GetComponent<TrailRenderer>();
                 if (rend != null)
@@ -320,7 +320,7 @@ public class GunController : MonoBehaviour
             // Every bullet is destroyed after 3 seconds, whether or not it hit anything.
             Destroy(bulletObj.gameObject, 3f);
 
-            if (gunShell != null && gunnerLayer == 8) //发射后扔弹壳
+            if (gunShell != null && gunnerLayer == (int)Constants.ObjectLayers.Player) //发射后扔弹壳
             {
                 Transform shellObj = Instantiate(gunShell, gunShell.position, gunShell.rotation) as Transform;
                 shellObj.gameObject.SetActive(true);

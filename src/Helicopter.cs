@@ -549,7 +549,7 @@ public class Helicopter : AIMonoBehaviour
 			// The turret collider is registered as the head part.
 			else if (body == Constants.EnemyPart.Head && gunObject) impactEmo.parent = gunObject;
 			
-			if (gunnerLayer == 8)
+			if (gunnerLayer == (int)Constants.ObjectLayers.Player)
 			{
 				Vector2 pos = Camera.main.WorldToScreenPoint(hitPoint);
 				bool critical = (bool)message["critical"];
@@ -588,7 +588,7 @@ public class Helicopter : AIMonoBehaviour
 			if (hp <= 0)
 			{
 				hp = 0;
-				Death(Constants.EnemyPart.Body, Constants.WeaponType.Grenade, 8);
+				Death(Constants.EnemyPart.Body, Constants.WeaponType.Grenade, (int)Constants.ObjectLayers.Player);
 			}
 		}
 	}
@@ -604,7 +604,7 @@ public class Helicopter : AIMonoBehaviour
 		if (hp <= 0)
 		{
 			hp = 0;
-			Death(Constants.EnemyPart.Body, Constants.WeaponType.RPG, 8);
+			Death(Constants.EnemyPart.Body, Constants.WeaponType.RPG, (int)Constants.ObjectLayers.Player);
 		}
 	}
 

@@ -262,7 +262,7 @@ public class Player : MonoBehaviour
 		squadmateInstance.localScale = new Vector3 (0.6f, 0.6f, 0.6f);
 		squadmateInstance.localRotation = Quaternion.Euler(new Vector3 (0, 60, 0));
 		Block blockSetting = squadmateInstance.gameObject.AddComponent<Block>();
-		blockSetting.layer = 13;
+		blockSetting.layer = (int) ObjectLayers.Squad;
 		blockSetting.level = (Levels) level;
 		blockSetting.gunType = setting.gunType;
 		blockSetting.hasExplosive = false;
@@ -291,8 +291,8 @@ public class Player : MonoBehaviour
 		
 		headEnemy.root = squadmateInstance;
 		bodyEnemy.root = squadmateInstance;
-		headJnt.gameObject.layer = 13;
-		bodyJnt.gameObject.layer = 13;
+		headJnt.gameObject.layer = (int) ObjectLayers.Squad;
+		bodyJnt.gameObject.layer = (int) ObjectLayers.Squad;
 		
 		squadmateInstance.gameObject.SetActive(true);
 		blockAI.OnTargetReached();

@@ -589,7 +589,7 @@ public class Tank : AIMonoBehaviour {
 
 			// Layer 8 is the value also passed for grenade and RPG kills; only hits from that
 			// layer show the damage popup.
-			if(gunnerLayer == 8)
+			if(gunnerLayer == (int)Constants.ObjectLayers.Player)
 			{
 				Vector2 screenPosition = (Vector2) Camera.main.WorldToScreenPoint(hitPoint);
 				var critical = (bool)message ["critical"];
@@ -622,7 +622,7 @@ public class Tank : AIMonoBehaviour {
 			if(hp <= 0)
 			{
 				hp = 0;
-				Death(Constants.EnemyPart.Body, Constants.WeaponType.Grenade, 8);
+				Death(Constants.EnemyPart.Body, Constants.WeaponType.Grenade, (int)Constants.ObjectLayers.Player);
 			}
 		}
 	}
@@ -636,7 +636,7 @@ public class Tank : AIMonoBehaviour {
 		if(hp <= 0)
 		{
 			hp = 0;
-			Death(Constants.EnemyPart.Body, Constants.WeaponType.RPG, 8);
+			Death(Constants.EnemyPart.Body, Constants.WeaponType.RPG, (int)Constants.ObjectLayers.Player);
 		}
 	}
 
