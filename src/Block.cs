@@ -235,7 +235,7 @@ public class Block : AIMonoBehaviour {
 		this.gunScript.SetAmmoInGun(this.gunScript.magazineSize);
 
 		var gunAudio						= clone.GetComponent<AudioSource>();
-		gunAudio.volume						= 0.5f;
+		gunAudio.volume						= Constants.SoundEnemyShoot;
 	}
 
 	////////////////////////////////////////////////////////////////////////////
@@ -495,7 +495,7 @@ public class Block : AIMonoBehaviour {
 		float delayThrowTime		= this.explosiveScript.GetDelayThrowTime();
 		// This is the full throw cycle in seconds. Any pre-throw delay is taken out of it so the
 		// total stays the same.
-		float throwTime				= 2.09f;
+		float throwTime				= Constants.ExplosiveAniThrowTime;
 
 		if (this.explosiveScript.Amount <= 0) {
 			this._throwing			= false;
@@ -504,7 +504,7 @@ public class Block : AIMonoBehaviour {
 		}
 
 		// Swaps the animator to the throwing pose. The gun type is restored after the throw.
-		this.blockAnimator.SetInteger(Constants.AniEnemyParams.WeaponType_int.ToString(), 10);
+		this.blockAnimator.SetInteger(Constants.AniEnemyParams.WeaponType_int.ToString(), Constants.ExplosiveWeaponType);
 		yield return new WaitForSeconds(0.25f);
 
 		gun.gameObject.SetActive(false);
@@ -564,12 +564,12 @@ public class Block : AIMonoBehaviour {
 
 		// Health is added only after the 1.5 s effect, and only if the soldier is still alive
 		// then.
-		yield return new WaitForSeconds(1.5f);
+		yield return new WaitForSeconds(Constants.AICorpsmanRecoverHPDuration);
 
 		if (this.status != Constants.EnemyStatus.Death) {
 			// The heal grows with level, for example level index 2 gives (2+1)*20 = 60 hp, capped
 			// at MaxHP.
-			int amount				= ((((int)this.level)+1) * 20);
+			int amount				= ((((int)this.level)+1) * Constants.AICorpsmanRecoverHPAmount);
 			this.hp					+= amount;
 
 			if (this.hp > this.MaxHP)
@@ -692,8 +692,8 @@ public class Block : AIMonoBehaviour {
 
 		float _times					= 0f;
 		// The lean sways: first 0.05 one way, then 0.1 each way, at 0.001 per frame.
-		float _max						= 0.05f;
-		float _step						= 0.001f;
+		float _max						= Constants.AISniperLookUpAmplitude;
+		float _step						= Constants.AISniperLookUpSpeed;
 		float hozValue					= 0f;
 		while (_times <= aniDuration) {
 			yield return new WaitForEndOfFrame();
@@ -1109,7 +1109,7 @@ public class Block : AIMonoBehaviour {
 		
 		// Only headshots from layer 8 get the 1.2 bonus, for example 50 becomes 60.
 		if (bodyPart == Constants.EnemyPart.Head && gunner == (int)Constants.ObjectLayers.Player) {
-			damage					= Mathf.RoundToInt(((float)damage) * 1.2f);
+			damage					= Mathf.RoundToInt(damage * Constants.AIHeadshotDamagePercent);
 			hp						-= damage;
 
 			// A killing headshot shows "HEADSHOT" instead of the damage number.
@@ -1173,7 +1173,7 @@ public class Block : AIMonoBehaviour {
 			if (hp <= 0) {
 				// Closer than 5 units the body explodes, otherwise it is thrown. The RPG check
 				// below uses 5 inclusive.
-				if (distance < 5f)
+				if (distance < Constants.Death_Explosion_Distance)
 					deathType	= Constants.AniEnemyDeath.Explosion;
 				else
 					deathType	= Constants.AniEnemyDeath.Fly;
@@ -1209,7 +1209,7 @@ public class Block : AIMonoBehaviour {
 
 		var deathType		= Constants.AniEnemyDeath.Explosion;
 		if (hp <= 0) {
-			if (distance <= 5f)
+			if (distance <= Constants.Death_Explosion_Distance)
 				deathType	= Constants.AniEnemyDeath.Explosion;
 			else
 				deathType	= Constants.AniEnemyDeath.Fly;

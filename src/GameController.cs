@@ -88,7 +88,7 @@ public class GameController : MonoBehaviour
 		playerTransform.localRotation = Quaternion.Euler(this.settings.player.rotation);
 		playerTransform.localScale = this.settings.player.scale;
 		
-		Camera.main.fieldOfView = 50.0f;
+		Camera.main.fieldOfView = Constants.Camera_Default_Zoom;
 		this.touchController = Camera.main.transform.parent.GetComponent<InputController>();
 		this.touchController.touchSensitivity = Global.GetSensitivity();
 		this.touchController.allow = true;
@@ -660,7 +660,7 @@ public class GameController : MonoBehaviour
 		// scripts first run.
 		sObj.gameObject.SetActive(false);
 		sObj.position = spawnNode.position;
-		sObj.localScale = new Vector3(0.6f, 0.6f, 0.6f);
+		sObj.localScale = new Vector3(Constants.AICharacterScale, Constants.AICharacterScale, Constants.AICharacterScale);
 		
 		// Player
 		sObj.LookAt(this.GetFPSPlayer().position);
@@ -767,7 +767,7 @@ public class GameController : MonoBehaviour
 			vScript.target = Constants.DamageTarget.Player;
 			vScript.hp = Global.GetVehicleHPByLevel(vSetting.level);
 			vScript.MaxHP = Global.GetVehicleHPByLevel(vSetting.level);
-			vObj.localScale = new Vector3(0.8f, 0.8f, 0.8f);
+			vObj.localScale = new Vector3(Constants.AIVehicleScale, Constants.AIVehicleScale, Constants.AIVehicleScale);
 		}
 		else if (typeName == Constants.EnemyTypeNameList.Tank.ToString() || typeName == Constants.EnemyTypeNameList.Troop.ToString())
 		{
@@ -777,11 +777,11 @@ public class GameController : MonoBehaviour
 			vScript.target = Constants.DamageTarget.Player;
 			vScript.hp = Global.GetVehicleHPByLevel(vSetting.level);
 			vScript.MaxHP = Global.GetVehicleHPByLevel(vSetting.level);
-			vObj.localScale = new Vector3(0.8f, 0.8f, 0.8f);
+			vObj.localScale = new Vector3(Constants.AIVehicleScale, Constants.AIVehicleScale, Constants.AIVehicleScale);
 		}
 		else
 		{
-			vObj.localScale = new Vector3(0.6f, 0.6f, 0.6f);
+			vObj.localScale = new Vector3(Constants.AICharacterScale, Constants.AICharacterScale, Constants.AICharacterScale);
 		}
 		
 		BlockAI aiScript = vObj.gameObject.AddComponent<BlockAI>();
@@ -1129,15 +1129,15 @@ public class GameController : MonoBehaviour
 		switch (enemyType)
 		{
 		case "Helicopter":
-			Global.CURRENT_BONUS_MONEY += 60;
+			Global.CURRENT_BONUS_MONEY += Constants.GAME_BONUS_MONEY_KILL_HELLICOPTER;
 			Global.CURRENT_KILL_VEHICLES++;
 			break;
 		case "Troop":
-			Global.CURRENT_BONUS_MONEY += 40;
+			Global.CURRENT_BONUS_MONEY += Constants.GAME_BONUS_MONEY_KILL_TROOP;
 			Global.CURRENT_KILL_VEHICLES++;
 			break;
 		case "Tank":
-			Global.CURRENT_BONUS_MONEY += 50;
+			Global.CURRENT_BONUS_MONEY += Constants.GAME_BONUS_MONEY_KILL_TANK;
 			Global.CURRENT_KILL_VEHICLES++;
 			break;
 		case "Human":
@@ -1147,11 +1147,11 @@ public class GameController : MonoBehaviour
 			if (weaponType == Constants.WeaponType.Gun && enemyPart == Constants.EnemyPart.Head)
 			{
 				Global.CURRENT_HEADSHOTS++;
-				Global.CURRENT_BONUS_MONEY += 30;
+				Global.CURRENT_BONUS_MONEY += Constants.GAME_BONUS_MONEY_KILL_ENEMY_HEADSHOT;
 			}
 			else
 			{
-				Global.CURRENT_BONUS_MONEY += 20;
+				Global.CURRENT_BONUS_MONEY += Constants.GAME_BONUS_MONEY_KILL_ENEMY;
 			}
 			break;
 		}

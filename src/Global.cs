@@ -508,12 +508,12 @@ public static class Global
 
     public static float GetSoundVolume()
     {
-        return EncryptedPlayerPrefs.GetFloat("DATAKEY_SOUND_VOLUME", 0.7f);
+        return EncryptedPlayerPrefs.GetFloat("DATAKEY_SOUND_VOLUME", Constants.Audio_Default_Volume);
     }
 
     public static float GetMusicVolume()
     {
-        return EncryptedPlayerPrefs.GetFloat("DATAKEY_MUSIC_VOLUME", 0.5f);
+        return EncryptedPlayerPrefs.GetFloat("DATAKEY_MUSIC_VOLUME", Constants.Music_Default_Volume);
     }
 
     public static void SetMusicVolume(float value)
@@ -523,7 +523,7 @@ public static class Global
 
     public static float GetSensitivity()
     {
-        return EncryptedPlayerPrefs.GetFloat("DATAKEY_SENSITIVITY_VALUE", 0.55f);
+        return EncryptedPlayerPrefs.GetFloat("DATAKEY_SENSITIVITY_VALUE", Constants.Camera_Default_Touch_Sensitive);
     }
 
     public static void SetSensitivity(float sensitivity)
@@ -537,7 +537,7 @@ public static class Global
     /// </summary>
     public static float GetSensitivityInZoomMode()
     {
-        return GetSensitivity() + -0.25f;
+        return GetSensitivity() + Constants.Camera_Sniper_Touch_Sensitive_Diff;
     }
 
     public static bool GetNotificationValue()
@@ -638,7 +638,7 @@ public static class Global
 
     public static int GetCurrentSkin()
     {
-        int value = EncryptedPlayerPrefs.GetInt("DATAKEY_PLAYER_SKIN_CURRENT", 0);
+        int value = EncryptedPlayerPrefs.GetInt("DATAKEY_PLAYER_SKIN_CURRENT", Constants.Default_Skin);
         return value;
     }
 
@@ -647,7 +647,7 @@ public static class Global
     /// </summary>
     public static bool IsMySkin(int skinID)
     {
-        if (skinID == 0)
+        if (skinID == Constants.Default_Skin)
             return true;
 
         int value = EncryptedPlayerPrefs.GetInt("DATAKEY_PLAYER_SKIN_OWNER_" + skinID, 0);
@@ -798,13 +798,13 @@ public static class Global
     {
         // The defaults apply until the player equips something. SwitchCurrentGun and IsEquipGun
         // read the same keys.
-        int v = EncryptedPlayerPrefs.GetInt("DATAKEY_GUN_PRIMARY", 13);
+        int v = EncryptedPlayerPrefs.GetInt("DATAKEY_GUN_PRIMARY", (int)Constants.Default_Primary_Gun);
         return (Constants.GunType)v;
     }
 
     public static Constants.GunType GetSecondaryGun()
     {
-        int v = EncryptedPlayerPrefs.GetInt("DATAKEY_GUN_SECONDARY", 52);
+        int v = EncryptedPlayerPrefs.GetInt("DATAKEY_GUN_SECONDARY", (int)Constants.Default_Secondary_Gun);
         return (Constants.GunType)v;
     }
 
@@ -1222,28 +1222,28 @@ public static class Global
     /// </summary>
     public static int GetSquadmateHPByLevel(Constants.Levels level)
     {
-        int hp = 200 + (int)level * 40;
+        int hp = Constants.AIBaseSquadmateHP + (int)level * Constants.AIBaseSquadmateHPAmount;
         return hp;
     }
 
     public static int GetHumanHPByLevel(Constants.Levels level)
     {
         // For example, index 3 gives 100 + 60 = 160.
-        int hp = 100 + (int)level * 20;
+        int hp = Constants.AIBaseHumanHP + (int)level * Constants.AIBaseHumanHPAmount;
         return hp;
     }
 
     public static int GetVehicleHPByLevel(Constants.Levels level)
     {
         // For example, index 5 gives 1400.
-        int hp = (int)level * 80 + 1000;
+        int hp = (int)level * Constants.AIBaseVehicleHPAmount + Constants.AIBaseVehicleHP;
         return hp;
     }
 
     public static int GetPlayerHPByLevel(Constants.Levels level)
     {
         // For example, index 5 gives 1850.
-        int hp = (int)level * 170 + 1000;
+        int hp = (int)level * Constants.AIBasePlayerHPAmount + Constants.AIBasePlayerHP;
         return hp;
     }
 
@@ -1287,7 +1287,7 @@ public static class Global
         int maxValue = constArray[constArray.Length - 1];
         int rangeValue = maxValue - minValue;
         // 45 is max level
-        float increasedValue = currentLevel * rangeValue * 1f / 45f;
+        float increasedValue = currentLevel * rangeValue * 1f / Constants.PlayerMaxLevel;
 
         float damage = (minValue + increasedValue) / 1.5f;
 
@@ -1401,7 +1401,7 @@ public static class Global
 
 
         int levelValue = (int)level;
-        int maxLevel = 44;
+        int maxLevel = (int)Constants.Levels.LVL45;
         int nextLevelValue = levelValue + 1;
         if (nextLevelValue > maxLevel)
             nextLevelValue = maxLevel;
@@ -1572,7 +1572,7 @@ public static class Global
 
 
         int levelValue = (int)level;
-        int maxLevel = 24;
+        int maxLevel = (int)Constants.Levels.LVL25;
         int nextLevelValue = levelValue + 1;
         if (nextLevelValue > maxLevel)
             nextLevelValue = maxLevel;
@@ -2081,7 +2081,7 @@ public static class Global
     /// </summary>
     public static void ReceiveNewInstallBonus()
     {
-        AddMoney(3500);
+        AddMoney(Constants.NEW_INSTALL_MONEY_BONUS);
         EncryptedPlayerPrefs.SetInt(Constants.DATAKEY_RECEIVED_NEW_INSTALL_BONUS, 1);
     }
 
@@ -2093,7 +2093,7 @@ public static class Global
 
     public static void ReceiveShareFBBonus()
     {
-        AddMoney(3000);
+        AddMoney(Constants.SHARE_FB_MONEY_BONUS);
         EncryptedPlayerPrefs.SetInt("DATAKEY_SHARE_APPSTORELINK", 1);
     }
 
@@ -2131,7 +2131,7 @@ public static class Global
     public static int GetCurrentEnergy()
     {
         // A fresh save starts with 5 energy, and RestoreEnergy refills to the same 5.
-        return EncryptedPlayerPrefs.GetInt("DATAKEY_GAME_ENERGY", 5);
+        return EncryptedPlayerPrefs.GetInt("DATAKEY_GAME_ENERGY", Constants.GAME_FULL_ENERY);
     }
 
     public static void SetEnergy(int energy)
@@ -2141,7 +2141,7 @@ public static class Global
 
     public static void RestoreEnergy()
     {
-        SetEnergy(5);
+        SetEnergy(Constants.GAME_FULL_ENERY);
     }
 
     /// <summary>

@@ -479,31 +479,31 @@ public class GunController : MonoBehaviour
     public float GetAniReloadSpeed()
     {
         // Sniper, Launcher and Machine keep the base speed of 1.
-        float reloadTime = 1f;
+        float reloadSpeed = 1f;
         switch (animationType)
         {
             case Constants.GunAnimationType.Sniper:
                 break;
             case Constants.GunAnimationType.Handgun:
-                reloadTime = 1.5f;
+                reloadSpeed = Constants.HandGun_ReloadSpeed;
                 break;
             case Constants.GunAnimationType.Assault:
-                reloadTime = 1.5f;
+                reloadSpeed = Constants.AutoGun_ReloadSpeed;
                 break;
             case Constants.GunAnimationType.Shotgun:
-                reloadTime = 1.25f;
+                reloadSpeed = Constants.ShotGun_ReloadSpeed;
                 break;
             case Constants.GunAnimationType.Launcher:
                 break;
             case Constants.GunAnimationType.SMG:
-                reloadTime = 1.5f;
+                reloadSpeed = Constants.SubMachineGun_ReloadSpeed;
                 break;
             case Constants.GunAnimationType.Machine:
                 break;
             default:
                 break;
         }
-        return reloadTime;
+        return reloadSpeed;
     }
 
     private float GetAniStandardShootTime()
@@ -512,25 +512,25 @@ public class GunController : MonoBehaviour
         switch (animationType)
         {
             case Constants.GunAnimationType.Handgun:
-                shootTime = 0.17f;
+                shootTime = Constants.HandGun_ShootTime;
                 break;
             case Constants.GunAnimationType.Assault:
-                shootTime = 0.17f;
+                shootTime = Constants.AutoGun_ShootTime;
                 break;
             case Constants.GunAnimationType.SMG:
-                shootTime = 0.15f;
+                shootTime = Constants.SubMachineGun_ShootTime;
                 break;
             case Constants.GunAnimationType.Shotgun:
-                shootTime = 0.2f;
+                shootTime = Constants.ShotGun_ShootTime;
                 break;
             case Constants.GunAnimationType.Sniper:
-                shootTime = 2.25f;
+                shootTime = Constants.SniperGun_ShootTime;
                 break;
             case Constants.GunAnimationType.Launcher:
-                shootTime = 0.27f;
+                shootTime = Constants.RPG_ShootTime;
                 break;
             case Constants.GunAnimationType.Machine:
-                shootTime = 0.12f;
+                shootTime = Constants.MiniGun_ShootTime;
                 break;
             default:
                 break;
@@ -544,18 +544,18 @@ public class GunController : MonoBehaviour
         switch (animationType)
         {
             case Constants.GunAnimationType.Handgun:
-                shootTime = 0.03f;
+                shootTime = Constants.HandGun_DelayShootTime;
                 break;
             case Constants.GunAnimationType.Assault:                
                 break;
             case Constants.GunAnimationType.Shotgun:
-                shootTime = 0.01f;
+                shootTime = Constants.ShotGun_DelayShootTime;
                 break;
             case Constants.GunAnimationType.Sniper:
-                shootTime = 0.05f;
+                shootTime = Constants.SniperGun_DelayShootTime;
                 break;
             case Constants.GunAnimationType.Launcher:
-                shootTime = 0.12f;
+                shootTime = Constants.RPG_DelayShootTime;
                 break;
             case Constants.GunAnimationType.Machine:
                 break;

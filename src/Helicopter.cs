@@ -152,7 +152,7 @@ public class Helicopter : AIMonoBehaviour
 		gunScript.SetAmmoInGun(gunScript.magazineSize);
 		gunScript.accuracy = 100;
 		AudioSource audioScript = gunObject.gameObject.AddComponent<AudioSource>();
-		audioScript.volume = 0.5f;
+		audioScript.volume = Constants.SoundEnemyShoot;
 	}
 	
 	public void Shoot(Vector3 target)

@@ -259,7 +259,7 @@ public class Player : MonoBehaviour
 		// and OnEnable only run once they are set up.
 		squadmateInstance.gameObject.SetActive(false);
 		squadmateInstance.position = node.position;
-		squadmateInstance.localScale = new Vector3 (0.6f, 0.6f, 0.6f);
+		squadmateInstance.localScale = new Vector3 (AICharacterScale, AICharacterScale, AICharacterScale);
 		squadmateInstance.localRotation = Quaternion.Euler(new Vector3 (0, 60, 0));
 		Block blockSetting = squadmateInstance.gameObject.AddComponent<Block>();
 		blockSetting.layer = (int) ObjectLayers.Squad;
@@ -538,7 +538,7 @@ public class Player : MonoBehaviour
 		AdjustGun(gunType);
 		gunScript.Configuration(DamageTarget.Enemy);
 		AudioSource audio = newWeapon.GetComponent<AudioSource>();
-		audio.volume = 0.7f;
+		audio.volume = SoundPlayerShoot;
 		
 		int totalAmmo = Global.GetTotalBullet(gunType);
 		gunScript.SetTotalAmmo(totalAmmo);
@@ -906,7 +906,7 @@ public class Player : MonoBehaviour
 		float delayThrowTime =  explosiveScript.GetDelayThrowTime();
 		// This is the total length of the throw, and the pre-release delay is taken out of it.
 		// With a 0.5 s delay, the wait after release is 1.59 s.
-		float throwTime = 2.09f;
+		float throwTime = ExplosiveAniThrowTime;
 		
 		// Configuration runs before the count is read. With none left, the throw is dropped and
 		// _throwing is cleared.
@@ -918,7 +918,7 @@ public class Player : MonoBehaviour
 		
 		// WeaponType_int 10 selects the throw pose; the gun's type is restored from gunScript
 		// after the throw.
-		playerAnimator.SetInteger(AniPlayerParams.WeaponType_int.ToString(), 10);
+		playerAnimator.SetInteger(AniPlayerParams.WeaponType_int.ToString(), ExplosiveWeaponType);
 		
 		yield return new WaitForSeconds(0.25f);
 		
@@ -979,7 +979,7 @@ public class Player : MonoBehaviour
 			return;
 		
 		StartCoroutine(EnableSheld());
-		GameController.GetUIController().BroadcastMessage("Event_UpdateSupplyAmount", 3);
+		GameController.GetUIController().BroadcastMessage("Event_UpdateSupplyAmount", (int) SupplyType.Shield);
 	}
 	
 	private IEnumerator EnableSheld ()
@@ -990,11 +990,11 @@ public class Player : MonoBehaviour
 		
 		activeSheld = true;
 		Hashtable message = new Hashtable();
-		message.Add("duration", 15f);
+		message.Add("duration", SupplySheldTime);
 		message.Add("type", SupplyType.Shield);
 		GameController.GetUIController().BroadcastMessage("Event_DisplaySupplyTimer", message);
 		
-		yield return new WaitForSeconds(15f);
+		yield return new WaitForSeconds(SupplySheldTime);
 		
 		activeSheld = false;
 	}
@@ -1008,7 +1008,7 @@ public class Player : MonoBehaviour
 			return;
 		
 		StartCoroutine(EnableSupperSheld());
-		GameController.GetUIController().BroadcastMessage("Event_UpdateSupplyAmount", 4);
+		GameController.GetUIController().BroadcastMessage("Event_UpdateSupplyAmount", (int) SupplyType.SuperShield);
 	}
 	
 	private IEnumerator EnableSupperSheld ()
@@ -1017,11 +1017,11 @@ public class Player : MonoBehaviour
 		
 		activeSuperSheld = true;
 		Hashtable message = new Hashtable();
-		message.Add("duration", 15f);
+		message.Add("duration", SupplySheldTime);
 		message.Add("type", SupplyType.SuperShield);
 		GameController.GetUIController().BroadcastMessage("Event_DisplaySupplyTimer", message);
 		
-		yield return new WaitForSeconds(15f);
+		yield return new WaitForSeconds(SupplySheldTime);
 		
 		activeSuperSheld = false;
 	}
@@ -1036,14 +1036,14 @@ public class Player : MonoBehaviour
 		
 		// Heals 30% of max HP, capped at max. With max 200 and hp 150: 150 + 60 = 210, capped to
 		// 200.
-		hp += Mathf.RoundToInt(maxHP * 0.3f);
+		hp += Mathf.RoundToInt(maxHP * SupplyRecoverHPRatio);
 		if (hp > maxHP) { hp = maxHP; }
 		float playerHP = hp * 1.0f / maxHP;
 		
 		if (Global.UseSupply(SupplyType.RecoverHP))
 		{
 			GameController.GetUIController().BroadcastMessage("Event_UpdatePlayerHpUI", playerHP);
-			GameController.GetUIController().BroadcastMessage("Event_UpdateSupplyAmount", 5);
+			GameController.GetUIController().BroadcastMessage("Event_UpdateSupplyAmount", (int) SupplyType.RecoverHP);
 			StartCoroutine(EnableRecoverHP());
 		}
 	}
@@ -1071,14 +1071,14 @@ public class Player : MonoBehaviour
 			return;
 		
 		// Same rule at 70%: max 200 and hp 20 gives 160.
-		hp += Mathf.RoundToInt(maxHP * 0.7f);
+		hp += Mathf.RoundToInt(maxHP * SupplySuperRecoverHPRatio);
 		if (hp > maxHP) { hp = maxHP; }
 		float playerHP = hp * 1.0f / maxHP;
 		
 		if (Global.UseSupply(SupplyType.SuperRecoverHP))
 		{
 			GameController.GetUIController().BroadcastMessage("Event_UpdatePlayerHpUI", playerHP);
-			GameController.GetUIController().BroadcastMessage("Event_UpdateSupplyAmount", 6);
+			GameController.GetUIController().BroadcastMessage("Event_UpdateSupplyAmount", (int) SupplyType.SuperRecoverHP);
 			StartCoroutine(EnableSupperRecoverHP());
 		}
 	}
@@ -1105,7 +1105,7 @@ public class Player : MonoBehaviour
 			return;
 		
 		StartCoroutine(EnableX2Damage());
-		GameController.GetUIController().BroadcastMessage("Event_UpdateSupplyAmount", 16);
+		GameController.GetUIController().BroadcastMessage("Event_UpdateSupplyAmount", (int) SupplyType.X2Damage);
 	}
 	
 	private IEnumerator EnableX2Damage ()
@@ -1114,11 +1114,11 @@ public class Player : MonoBehaviour
 		
 		activeX2Damage = true;
 		Hashtable message = new Hashtable();
-		message.Add("duration", 15f);
+		message.Add("duration", SupplyX2Time);
 		message.Add("type", SupplyType.X2Damage);
 		GameController.GetUIController().BroadcastMessage("Event_DisplaySupplyTimer", message);
 		
-		yield return new WaitForSeconds(15);
+		yield return new WaitForSeconds(SupplyX2Time);
 		
 		activeX2Damage = false;
 	}
@@ -1303,12 +1303,12 @@ public class Player : MonoBehaviour
 		// both shields and 0.2 armour: 100 -> 10 -> 5 -> 4.
 		if (activeSuperSheld)
 		{
-			damage = Mathf.RoundToInt(damage * (1.0f - 0.9f));
+			damage = Mathf.RoundToInt(damage * (1.0f - SupplySupperSheldAmount));
 		}
 		
 		if (activeSheld)
 		{
-			damage = Mathf.RoundToInt(damage * 0.5f);
+			damage = Mathf.RoundToInt(damage * (1.0f - SupplySheldAmount));
 		}
 		
 		if (Global.ARMOR_DAMAGE_REDUCTION_PERCENTAGE > 0)

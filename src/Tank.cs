@@ -179,7 +179,7 @@ public class Tank : AIMonoBehaviour {
 		gunScript.accuracy = 100;	
 
 		AudioSource audio = gunObject.gameObject.AddComponent<AudioSource>();
-		audio.volume = 0.5f;
+		audio.volume = Constants.SoundEnemyShoot;
 	}
 
 	#endregion WEAPONS
@@ -328,8 +328,8 @@ public class Tank : AIMonoBehaviour {
 		float _times = 0f;
 		// The sweep goes 15 degrees one way and then swings 30 the other way; each reversal zeroes
 		// the counter, so it sways back and forth around its start.
-		float _max = 15f;
-		float _step = 0.1f;
+		float _max = Constants.AIVehicleLookUpAmplitude;
+		float _step = Constants.AIVehicleLookUpSpeed;
 		var hozValue = 0f;
 		while (_times <= aniDuration)
 		{

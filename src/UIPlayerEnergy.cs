@@ -19,7 +19,7 @@ public class UIPlayerEnergy: MonoBehaviour {
 		
 		int currentEnergy = Global.GetCurrentEnergy();
 		// The bar assumes a maximum of 5 energy, so 3 energy fills it to 0.6.
-		int totalEnergy = 5;
+		int totalEnergy = Constants.GAME_FULL_ENERY;
 
 		energyProgress.fillAmount = currentEnergy * 1f / totalEnergy;
 	}
