@@ -45,7 +45,7 @@ public static class Global
 
     public static int GetLoseNumber()
     {
-        return EncryptedPlayerPrefs.GetInt("DATAKEY_LOSE_TIMES", 0);
+        return EncryptedPlayerPrefs.GetInt(Constants.DATAKEY_LOSE_TIMES, 0);
     }
 
     /// <summary>
@@ -53,10 +53,10 @@ public static class Global
     /// </summary>
     public static void LoseGame()
     {
-        int lostTimes = EncryptedPlayerPrefs.GetInt("DATAKEY_LOSE_TIMES", 0);
+        int lostTimes = EncryptedPlayerPrefs.GetInt(Constants.DATAKEY_LOSE_TIMES, 0);
         lostTimes++;
 
-        EncryptedPlayerPrefs.SetInt("DATAKEY_LOSE_TIMES", lostTimes);
+        EncryptedPlayerPrefs.SetInt(Constants.DATAKEY_LOSE_TIMES, lostTimes);
     }
 
     // ---
@@ -82,7 +82,7 @@ public static class Global
 
     public static int GetMissionGroupID()
     {
-        return EncryptedPlayerPrefs.GetInt("DATAKEY_CURRENT_MISSION_GROUP", 0);
+        return EncryptedPlayerPrefs.GetInt(Constants.DATAKEY_CURRENT_MISSION_GROUP, 0);
     }
 
     /// <summary>
@@ -90,12 +90,12 @@ public static class Global
     /// </summary>
     public static void UnlockMissionGroup(int groupId)
     {
-        string key = "DATAKEY_BOUGHT_MISSION_GROUP_" + groupId;
+        string key = Constants.DATAKEY_BOUGHT_MISSION_GROUP_PREFIX + groupId;
         EncryptedPlayerPrefs.SetInt(key, 1);
     }
     public static bool IsUnlockMissionGroup(int groupId)
     {
-        string key = "DATAKEY_BOUGHT_MISSION_GROUP_" + groupId;
+        string key = Constants.DATAKEY_BOUGHT_MISSION_GROUP_PREFIX + groupId;
         int value = EncryptedPlayerPrefs.GetInt(key, 0);
         return value == 1;
     }
@@ -218,7 +218,7 @@ public static class Global
 
     public static int GetMissionID(int groupId)
     {
-        string key = "DATAKEY_CURRENT_MISSION_" + groupId;
+        string key = Constants.DATAKEY_CURRENT_MISSION_PREFIX + groupId;
         return EncryptedPlayerPrefs.GetInt(key, 0);
     }
 
@@ -343,13 +343,13 @@ public static class Global
     /// </summary>
     public static bool IsCollectedObjectiveStar(int groupId, int missionId, int objectiveId)
     {
-        int value = EncryptedPlayerPrefs.GetInt("DATAKEY_COLLECTED_OBJECTIVE_STAR_" + groupId + "_" + missionId + "_" + objectiveId, 0);
+        int value = EncryptedPlayerPrefs.GetInt(Constants.DATAKEY_COLLECTED_OBJECTIVE_STAR_PREFIX + groupId + "_" + missionId + "_" + objectiveId, 0);
         return value == 1;
     }
 
     public static void CollectObjectiveStar(int groupId, int missionId, int objectiveId)
     {
-        EncryptedPlayerPrefs.SetInt("DATAKEY_COLLECTED_OBJECTIVE_STAR_" + groupId + "_" + missionId + "_" + objectiveId, 1);
+        EncryptedPlayerPrefs.SetInt(Constants.DATAKEY_COLLECTED_OBJECTIVE_STAR_PREFIX + groupId + "_" + missionId + "_" + objectiveId, 1);
     }
 
     /// <summary>
@@ -491,44 +491,44 @@ public static class Global
 
     public static bool GetSoundValue()
     {
-        int v = EncryptedPlayerPrefs.GetInt("DATAKEY_SOUND_ON", 1);
+        int v = EncryptedPlayerPrefs.GetInt(Constants.DATAKEY_SOUND_ON, 1);
         return v > 0;
     }
 
     public static void SetSoundValue(bool value)
     {
         int v = value ? 1 : 0;
-        EncryptedPlayerPrefs.SetInt("DATAKEY_SOUND_ON", v);
+        EncryptedPlayerPrefs.SetInt(Constants.DATAKEY_SOUND_ON, v);
     }
 
     public static void SetSoundVolume(float value)
     {
-        EncryptedPlayerPrefs.SetFloat("DATAKEY_SOUND_VOLUME", value);
+        EncryptedPlayerPrefs.SetFloat(Constants.DATAKEY_SOUND_VOLUME, value);
     }
 
     public static float GetSoundVolume()
     {
-        return EncryptedPlayerPrefs.GetFloat("DATAKEY_SOUND_VOLUME", Constants.Audio_Default_Volume);
+        return EncryptedPlayerPrefs.GetFloat(Constants.DATAKEY_SOUND_VOLUME, Constants.Audio_Default_Volume);
     }
 
     public static float GetMusicVolume()
     {
-        return EncryptedPlayerPrefs.GetFloat("DATAKEY_MUSIC_VOLUME", Constants.Music_Default_Volume);
+        return EncryptedPlayerPrefs.GetFloat(Constants.DATAKEY_MUSIC_VOLUME, Constants.Music_Default_Volume);
     }
 
     public static void SetMusicVolume(float value)
     {
-        EncryptedPlayerPrefs.SetFloat("DATAKEY_MUSIC_VOLUME", value);
+        EncryptedPlayerPrefs.SetFloat(Constants.DATAKEY_MUSIC_VOLUME, value);
     }
 
     public static float GetSensitivity()
     {
-        return EncryptedPlayerPrefs.GetFloat("DATAKEY_SENSITIVITY_VALUE", Constants.Camera_Default_Touch_Sensitive);
+        return EncryptedPlayerPrefs.GetFloat(Constants.DATAKEY_SENSITIVITY_VALUE, Constants.Camera_Default_Touch_Sensitive);
     }
 
     public static void SetSensitivity(float sensitivity)
     {
-        EncryptedPlayerPrefs.SetFloat("DATAKEY_SENSITIVITY_VALUE", sensitivity);
+        EncryptedPlayerPrefs.SetFloat(Constants.DATAKEY_SENSITIVITY_VALUE, sensitivity);
     }
 
     /// <summary>
@@ -542,26 +542,26 @@ public static class Global
 
     public static bool GetNotificationValue()
     {
-        int v = EncryptedPlayerPrefs.GetInt("DATAKEY_NOTIFICATION_ON", 1);
+        int v = EncryptedPlayerPrefs.GetInt(Constants.DATAKEY_NOTIFICATION_ON, 1);
         return v > 0;
     }
 
     public static void SetNotificationValue(bool value)
     {
         int v = value ? 1 : 0;
-        EncryptedPlayerPrefs.SetInt("DATAKEY_NOTIFICATION_ON", v);
+        EncryptedPlayerPrefs.SetInt(Constants.DATAKEY_NOTIFICATION_ON, v);
     }
 
     public static bool IsRegisterNotification()
     {
-        int v = EncryptedPlayerPrefs.GetInt("DATAKEY_NOTIFICATION_REGISTER", 0);
+        int v = EncryptedPlayerPrefs.GetInt(Constants.DATAKEY_NOTIFICATION_REGISTER, 0);
         return v == 1;
     }
 
     public static void RegisterNotification(bool enable)
     {
         int v = enable ? 1 : 0;
-        EncryptedPlayerPrefs.SetInt("DATAKEY_NOTIFICATION_REGISTER", v);
+        EncryptedPlayerPrefs.SetInt(Constants.DATAKEY_NOTIFICATION_REGISTER, v);
     }
 
     // --- PlayAudioClip
@@ -638,7 +638,7 @@ public static class Global
 
     public static int GetCurrentSkin()
     {
-        int value = EncryptedPlayerPrefs.GetInt("DATAKEY_PLAYER_SKIN_CURRENT", Constants.Default_Skin);
+        int value = EncryptedPlayerPrefs.GetInt(Constants.DATAKEY_PLAYER_SKIN_CURRENT, Constants.Default_Skin);
         return value;
     }
 
@@ -650,7 +650,7 @@ public static class Global
         if (skinID == Constants.Default_Skin)
             return true;
 
-        int value = EncryptedPlayerPrefs.GetInt("DATAKEY_PLAYER_SKIN_OWNER_" + skinID, 0);
+        int value = EncryptedPlayerPrefs.GetInt(Constants.DATAKEY_PLAYER_SKIN_OWNER_PREFIX + skinID, 0);
         return value == 1 ? true : false;
     }
 
@@ -664,25 +664,25 @@ public static class Global
 
     public static void AddSkin(int skinID)
     {
-        EncryptedPlayerPrefs.SetInt("DATAKEY_PLAYER_SKIN_OWNER_" + skinID, 1);
+        EncryptedPlayerPrefs.SetInt(Constants.DATAKEY_PLAYER_SKIN_OWNER_PREFIX + skinID, 1);
     }
 
     public static void EquipSkin(int skinID)
     {
-        EncryptedPlayerPrefs.SetInt("DATAKEY_PLAYER_SKIN_CURRENT", skinID);
+        EncryptedPlayerPrefs.SetInt(Constants.DATAKEY_PLAYER_SKIN_CURRENT, skinID);
     }
 
     // ---
 
     public static int GetCurrentArmor(int kind)
     {
-        int value = EncryptedPlayerPrefs.GetInt("DATAKEY_ARMOR_CURRENT_PREFIX_" + kind, 0);
+        int value = EncryptedPlayerPrefs.GetInt(Constants.DATAKEY_ARMOR_CURRENT_PREFIX + kind, 0);
         return value;
     }
 
     public static bool IsMyArmor(Constants.ArmorType armorType)
     {
-        int value = EncryptedPlayerPrefs.GetInt("DATAKEY_ARMOR_OWNER_" + (int)armorType, 0);
+        int value = EncryptedPlayerPrefs.GetInt(Constants.DATAKEY_ARMOR_OWNER_PREFIX + (int)armorType, 0);
         return value == 1 ? true : false;
     }
 
@@ -703,12 +703,12 @@ public static class Global
 
     public static void AddArmor(Constants.ArmorType armorType)
     {
-        EncryptedPlayerPrefs.SetInt("DATAKEY_ARMOR_OWNER_" + (int)armorType, 1);
+        EncryptedPlayerPrefs.SetInt(Constants.DATAKEY_ARMOR_OWNER_PREFIX + (int)armorType, 1);
     }
 
     public static void EquipArmor(Constants.ArmorType armorType, int kind)
     {
-        EncryptedPlayerPrefs.SetInt("DATAKEY_ARMOR_CURRENT_PREFIX_" + kind, (int)armorType);
+        EncryptedPlayerPrefs.SetInt(Constants.DATAKEY_ARMOR_CURRENT_PREFIX + kind, (int)armorType);
     }
 
     // ---
@@ -726,7 +726,7 @@ public static class Global
     /// </summary>
     public static int GetInGunBullet(Constants.GunType gunType)
     {
-        return EncryptedPlayerPrefs.GetInt("DATAKEY_GUN_INGUN_BULLET_PREFIX" + (int)gunType, 0);
+        return EncryptedPlayerPrefs.GetInt(Constants.DATAKEY_GUN_INGUN_BULLET_PREFIX + (int)gunType, 0);
     }
 
     public static void SetTotalBullet(Constants.GunType gunType, int amount)
@@ -737,7 +737,7 @@ public static class Global
 
     public static void SetInGunBullet(Constants.GunType gunType, int amount)
     {
-        EncryptedPlayerPrefs.SetInt("DATAKEY_GUN_INGUN_BULLET_PREFIX" + (int)gunType, amount);
+        EncryptedPlayerPrefs.SetInt(Constants.DATAKEY_GUN_INGUN_BULLET_PREFIX + (int)gunType, amount);
     }
 
     // ---
@@ -798,13 +798,13 @@ public static class Global
     {
         // The defaults apply until the player equips something. SwitchCurrentGun and IsEquipGun
         // read the same keys.
-        int v = EncryptedPlayerPrefs.GetInt("DATAKEY_GUN_PRIMARY", (int)Constants.Default_Primary_Gun);
+        int v = EncryptedPlayerPrefs.GetInt(Constants.DATAKEY_GUN_PRIMARY, (int)Constants.Default_Primary_Gun);
         return (Constants.GunType)v;
     }
 
     public static Constants.GunType GetSecondaryGun()
     {
-        int v = EncryptedPlayerPrefs.GetInt("DATAKEY_GUN_SECONDARY", (int)Constants.Default_Secondary_Gun);
+        int v = EncryptedPlayerPrefs.GetInt(Constants.DATAKEY_GUN_SECONDARY, (int)Constants.Default_Secondary_Gun);
         return (Constants.GunType)v;
     }
 
@@ -821,8 +821,8 @@ public static class Global
         p = s;
         s = tmp;
 
-        EncryptedPlayerPrefs.SetInt("DATAKEY_GUN_PRIMARY", (int)p);
-        EncryptedPlayerPrefs.SetInt("DATAKEY_GUN_SECONDARY", (int)s);
+        EncryptedPlayerPrefs.SetInt(Constants.DATAKEY_GUN_PRIMARY, (int)p);
+        EncryptedPlayerPrefs.SetInt(Constants.DATAKEY_GUN_SECONDARY, (int)s);
     }
 
     /// <summary>
@@ -830,22 +830,22 @@ public static class Global
     /// </summary>
     public static bool IsMyGun(Constants.GunType gunType)
     {
-        int v = EncryptedPlayerPrefs.GetInt("DATAKEY_GUN_OWNER_" + (int)gunType, 0);
+        int v = EncryptedPlayerPrefs.GetInt(Constants.DATAKEY_GUN_OWNER_PREFIX + (int)gunType, 0);
         return (v == 1 || gunType == Constants.GunType.Player_AutoGun3
             || gunType == Constants.GunType.Player_Sniper2) ? true : false;
     }
 
     public static void AddGun(Constants.GunType gunType)
     {
-        EncryptedPlayerPrefs.SetInt("DATAKEY_GUN_OWNER_" + (int)gunType, 1);
+        EncryptedPlayerPrefs.SetInt(Constants.DATAKEY_GUN_OWNER_PREFIX + (int)gunType, 1);
     }
 
     public static bool IsEquipGun(Constants.GunType gunType)
     {
         // A default of -1 matches no gun, so before any save no gun reports as equipped here.
         // GetPrimaryGun, however, returns its default.
-        int p = EncryptedPlayerPrefs.GetInt("DATAKEY_GUN_PRIMARY", -1);
-        int s = EncryptedPlayerPrefs.GetInt("DATAKEY_GUN_SECONDARY", -1);
+        int p = EncryptedPlayerPrefs.GetInt(Constants.DATAKEY_GUN_PRIMARY, -1);
+        int s = EncryptedPlayerPrefs.GetInt(Constants.DATAKEY_GUN_SECONDARY, -1);
 
         if (p == (int)gunType || s == (int)gunType)
             return true;
@@ -858,9 +858,9 @@ public static class Global
     public static void EquipGun(int role, Constants.GunType gunType)
     {
         if (role == 1)
-            EncryptedPlayerPrefs.SetInt("DATAKEY_GUN_PRIMARY", (int)gunType);
+            EncryptedPlayerPrefs.SetInt(Constants.DATAKEY_GUN_PRIMARY, (int)gunType);
         else if (role == 2)
-            EncryptedPlayerPrefs.SetInt("DATAKEY_GUN_SECONDARY", (int)gunType);
+            EncryptedPlayerPrefs.SetInt(Constants.DATAKEY_GUN_SECONDARY, (int)gunType);
     }
 
     /// <summary>
@@ -1106,7 +1106,7 @@ public static class Global
     /// </summary>
     public static int GetSupplyAmount(Constants.SupplyType supplyType)
     {
-        int value = EncryptedPlayerPrefs.GetInt("DATAKEY_SUPPLY_AMOUNT_" + (int)supplyType, 0);
+        int value = EncryptedPlayerPrefs.GetInt(Constants.DATAKEY_SUPPLY_AMOUNT_PREFIX + (int)supplyType, 0);
         if (value < 0)
             value = 0;
         return value;
@@ -1116,7 +1116,7 @@ public static class Global
     {
         if (amount < 0)
             amount = 0;
-        EncryptedPlayerPrefs.SetInt("DATAKEY_SUPPLY_AMOUNT_" + (int)supplyType, amount);
+        EncryptedPlayerPrefs.SetInt(Constants.DATAKEY_SUPPLY_AMOUNT_PREFIX + (int)supplyType, amount);
     }
 
     /// <summary>
@@ -1131,7 +1131,7 @@ public static class Global
             return;
         }
 
-        int value = EncryptedPlayerPrefs.GetInt("DATAKEY_SUPPLY_AMOUNT_" + (int)supplyType, 0);
+        int value = EncryptedPlayerPrefs.GetInt(Constants.DATAKEY_SUPPLY_AMOUNT_PREFIX + (int)supplyType, 0);
         int newValue = value + amount;
 
         SetSupplyAmount(supplyType, newValue);
@@ -1185,13 +1185,13 @@ public static class Global
     /// </summary>
     public static float GetBombThrowSpeed(Constants.ExplosiveType explosiveType)
     {
-        string dataKey = "DATAKEY_EXPLOSIVE_THROWSPEED_" + (int)explosiveType;
+        string dataKey = Constants.DATAKEY_EXPLOSIVE_THROWSPEED_PREFIX + (int)explosiveType;
         return EncryptedPlayerPrefs.GetFloat(dataKey, Constants.Explosive_ThrowSpeed[0]);
     }
 
     public static float GetBombThrowRadius(Constants.ExplosiveType explosiveType)
     {
-        string dataKey = "DATAKEY_EXPLOSIVE_RADIUS_" + (int)explosiveType;
+        string dataKey = Constants.DATAKEY_EXPLOSIVE_RADIUS_PREFIX + (int)explosiveType;
 
         // The placeholder keeps the read below valid for types not listed. It holds 0, so such
         // types get a 0 radius.
@@ -1411,7 +1411,7 @@ public static class Global
 
     public static int GetPlayerExp()
     {
-        return EncryptedPlayerPrefs.GetInt("DATAKEY_PLAYER_EXP", 0);
+        return EncryptedPlayerPrefs.GetInt(Constants.DATAKEY_PLAYER_EXP, 0);
     }
 
     /// <summary>
@@ -1422,7 +1422,7 @@ public static class Global
     {
         int currentExp = GetPlayerExp();
         int newExp = currentExp + amount;
-        EncryptedPlayerPrefs.SetInt("DATAKEY_PLAYER_EXP", newExp);
+        EncryptedPlayerPrefs.SetInt(Constants.DATAKEY_PLAYER_EXP, newExp);
     }
 
     public static int GetPlayerExpForCurrentLevel()
@@ -1507,7 +1507,7 @@ public static class Global
 
         // bought
         int ID = GetSquadmateID(gunType);
-        int value = EncryptedPlayerPrefs.GetInt("DATAKEY_SQUAD_OWNER_" + ID, 0);
+        int value = EncryptedPlayerPrefs.GetInt(Constants.DATAKEY_SQUAD_OWNER_PREFIX + ID, 0);
         if (value > 0)
             return true;
 
@@ -1558,7 +1558,7 @@ public static class Global
     {
         int ID = GetSquadmateID(gunType);
 
-        int levelValue = EncryptedPlayerPrefs.GetInt("DATAKEY_SQUAD_LEVEL_" + ID, 0);
+        int levelValue = EncryptedPlayerPrefs.GetInt(Constants.DATAKEY_SQUAD_LEVEL_PREFIX + ID, 0);
         Constants.Levels level = (Constants.Levels)levelValue;
         return level;
     }
@@ -1599,14 +1599,14 @@ public static class Global
 
         int ID = GetSquadmateID(gunType);
         int nextLevel = (int)GetSquadmateNextLevel(gunType);
-        EncryptedPlayerPrefs.SetInt("DATAKEY_SQUAD_LEVEL_" + ID, nextLevel);
+        EncryptedPlayerPrefs.SetInt(Constants.DATAKEY_SQUAD_LEVEL_PREFIX + ID, nextLevel);
         return true;
     }
 
     public static void AddSquadmate(Constants.GunType gunType)
     {
         int ID = GetSquadmateID(gunType);
-        EncryptedPlayerPrefs.SetInt("DATAKEY_SQUAD_OWNER_" + ID, 1);
+        EncryptedPlayerPrefs.SetInt(Constants.DATAKEY_SQUAD_OWNER_PREFIX + ID, 1);
     }
 
     /// <summary>
@@ -1616,7 +1616,7 @@ public static class Global
     public static ArrayList GetEquippedSquadmateID()
     {
         ArrayList list = new ArrayList();
-        string dataString = EncryptedPlayerPrefs.GetString("DATAKEY_SQUAD_SELECTED_ID", string.Empty);
+        string dataString = EncryptedPlayerPrefs.GetString(Constants.DATAKEY_SQUAD_SELECTED_ID, string.Empty);
 
         string[] IDs = dataString.Split(',');
         foreach (string ID in IDs)
@@ -1650,7 +1650,7 @@ public static class Global
         }
         string strList = string.Join(",", listIds);
 
-        EncryptedPlayerPrefs.SetString("DATAKEY_SQUAD_SELECTED_ID", strList.Trim());
+        EncryptedPlayerPrefs.SetString(Constants.DATAKEY_SQUAD_SELECTED_ID, strList.Trim());
     }
 
 
@@ -1664,7 +1664,7 @@ public static class Global
         SquadSetting squadmate = GetSquadmate(squadmateId);
         if (Global.IsMySquadmate(squadmate.gunType))
         {
-            int value = EncryptedPlayerPrefs.GetInt("DATAKEY_ALERT_UNLOCK_SQUADMATE_" + squadmateId, 0);
+            int value = EncryptedPlayerPrefs.GetInt(Constants.DATAKEY_ALERT_UNLOCK_SQUADMATE_PREFIX + squadmateId, 0);
             if (value == 0)
                 return true;
         }
@@ -1673,7 +1673,7 @@ public static class Global
 
     public static void SetAlertUnlockSquadmate(int squadmateId)
     {
-        EncryptedPlayerPrefs.SetInt("DATAKEY_ALERT_UNLOCK_SQUADMATE_" + squadmateId, 1);
+        EncryptedPlayerPrefs.SetInt(Constants.DATAKEY_ALERT_UNLOCK_SQUADMATE_PREFIX + squadmateId, 1);
     }
 
     /// <summary>
@@ -1698,7 +1698,7 @@ public static class Global
         switch (gunProperty)
         {
             case Constants.GunProperty.Accuracy:
-                string dataKeyAc = "DATAKEY_GUN_ACCURACY_" + (int)gunType;
+                string dataKeyAc = Constants.DATAKEY_GUN_ACCURACY_PREFIX + (int)gunType;
                 value = EncryptedPlayerPrefs.GetInt(dataKeyAc, 0);
                 // The index may go up only while a next table entry exists, so it never passes
                 // Length - 1.
@@ -1711,7 +1711,7 @@ public static class Global
                     return false;
 
             case Constants.GunProperty.ClipSize:
-                string dataKeyMa = "DATAKEY_GUN_MAGAZINESIZE_" + (int)gunType;
+                string dataKeyMa = Constants.DATAKEY_GUN_MAGAZINESIZE_PREFIX + (int)gunType;
                 value = EncryptedPlayerPrefs.GetInt(dataKeyMa, 0);
                 if (value + 1 < GetMagazineSizeArray(gunType).Length)
                 {
@@ -1722,7 +1722,7 @@ public static class Global
                     return false;
 
             case Constants.GunProperty.Critical:
-                string dataKeyCr = "DATAKEY_GUN_CRITICAL_" + (int)gunType;
+                string dataKeyCr = Constants.DATAKEY_GUN_CRITICAL_PREFIX + (int)gunType;
                 value = EncryptedPlayerPrefs.GetInt(dataKeyCr, 0);
                 if (value + 1 < GetCriticalArray(gunType).Length)
                 {
@@ -1733,7 +1733,7 @@ public static class Global
                     return false;
 
             case Constants.GunProperty.Damage:
-                string dataKeyDa = "DATAKEY_GUN_DAMAGE_" + (int)gunType;
+                string dataKeyDa = Constants.DATAKEY_GUN_DAMAGE_PREFIX + (int)gunType;
                 value = EncryptedPlayerPrefs.GetInt(dataKeyDa, 0);
                 if (value + 1 < GetDamageArray(gunType).Length)
                 {
@@ -1744,7 +1744,7 @@ public static class Global
                     return false;
 
             case Constants.GunProperty.Reload:
-                string dataKeyRe = "DATAKEY_GUN_RELOADTIME_" + (int)gunType;
+                string dataKeyRe = Constants.DATAKEY_GUN_RELOADTIME_PREFIX + (int)gunType;
                 value = EncryptedPlayerPrefs.GetInt(dataKeyRe, 0);
                 if (value + 1 < GetReloadTimeArray(gunType).Length)
                 {
@@ -1755,7 +1755,7 @@ public static class Global
                     return false;
 
             case Constants.GunProperty.ROF:
-                string dataKeyRof = "DATAKEY_GUN_ROF_" + (int)gunType;
+                string dataKeyRof = Constants.DATAKEY_GUN_ROF_PREFIX + (int)gunType;
                 value = EncryptedPlayerPrefs.GetInt(dataKeyRof, 0);
                 if (value + 1 < GetROFArray(gunType).Length)
                 {
@@ -1800,34 +1800,34 @@ public static class Global
         switch (gunProperty)
         {
             case Constants.GunProperty.Accuracy:
-                string dataKeyAc = "DATAKEY_GUN_ACCURACY_" + (int)gunType;
+                string dataKeyAc = Constants.DATAKEY_GUN_ACCURACY_PREFIX + (int)gunType;
                 value = EncryptedPlayerPrefs.GetInt(dataKeyAc, 0);
                 int[] accuracyArray = GetAccuracyArray(gunType);
                 // A saved index beyond the table falls back to 0 rather than throwing.
                 return accuracyArray.Length > value ? accuracyArray[value] : 0;
             case Constants.GunProperty.ClipSize:
-                string dataKeyMa = "DATAKEY_GUN_MAGAZINESIZE_" + (int)gunType;
+                string dataKeyMa = Constants.DATAKEY_GUN_MAGAZINESIZE_PREFIX + (int)gunType;
                 value = EncryptedPlayerPrefs.GetInt(dataKeyMa, 0);
                 int[] magazineSizeArray = GetMagazineSizeArray(gunType);
                 return magazineSizeArray.Length > value ? magazineSizeArray[value] : 0;
             case Constants.GunProperty.Critical:
-                string dataKeyCr = "DATAKEY_GUN_CRITICAL_" + (int)gunType;
+                string dataKeyCr = Constants.DATAKEY_GUN_CRITICAL_PREFIX + (int)gunType;
                 value = EncryptedPlayerPrefs.GetInt(dataKeyCr, 0);
                 int[] criticalArray = GetCriticalArray(gunType);
                 return criticalArray.Length > value ? criticalArray[value] : 0;
             case Constants.GunProperty.Damage:
-                string dataKeyDa = "DATAKEY_GUN_DAMAGE_" + (int)gunType;
+                string dataKeyDa = Constants.DATAKEY_GUN_DAMAGE_PREFIX + (int)gunType;
                 value = EncryptedPlayerPrefs.GetInt(dataKeyDa, 0);
                 int[] damageArray = GetDamageArray(gunType);
                 return damageArray.Length > value ? damageArray[value] : 0;
             case Constants.GunProperty.Reload:
-                string dataKeyRe = "DATAKEY_GUN_RELOADTIME_" + (int)gunType;
+                string dataKeyRe = Constants.DATAKEY_GUN_RELOADTIME_PREFIX + (int)gunType;
                 value = EncryptedPlayerPrefs.GetInt(dataKeyRe, 0);
                 float[] reloadArray = GetReloadTimeArray(gunType);
                 // The fallback is 0f so that it unboxes as float like the other Reload values.
                 return reloadArray.Length > value ? reloadArray[value] : 0f;
             case Constants.GunProperty.ROF:
-                string dataKeyRof = "DATAKEY_GUN_ROF_" + (int)gunType;
+                string dataKeyRof = Constants.DATAKEY_GUN_ROF_PREFIX + (int)gunType;
                 value = EncryptedPlayerPrefs.GetInt(dataKeyRof, 0);
                 int[] rofArray = GetROFArray(gunType);
                 return rofArray.Length > value ? rofArray[value] : 0;
@@ -1846,7 +1846,7 @@ public static class Global
         switch (gunProperty)
         {
             case Constants.GunProperty.Accuracy:
-                string dataKeyAcc = "DATAKEY_GUN_ACCURACY_" + (int)gunType;
+                string dataKeyAcc = Constants.DATAKEY_GUN_ACCURACY_PREFIX + (int)gunType;
                 value = EncryptedPlayerPrefs.GetInt(dataKeyAcc, 0);
                 if (value + 1 < GetAccuracyArray(gunType).Length)
                 {
@@ -1855,7 +1855,7 @@ public static class Global
                 else
                     return GetAccuracyArray(gunType)[value];
             case Constants.GunProperty.ClipSize:
-                string dataKeyMag = "DATAKEY_GUN_MAGAZINESIZE_" + (int)gunType;
+                string dataKeyMag = Constants.DATAKEY_GUN_MAGAZINESIZE_PREFIX + (int)gunType;
                 value = EncryptedPlayerPrefs.GetInt(dataKeyMag, 0);
                 if (value + 1 < GetMagazineSizeArray(gunType).Length)
                 {
@@ -1864,7 +1864,7 @@ public static class Global
                 else
                     return GetMagazineSizeArray(gunType)[value];
             case Constants.GunProperty.Critical:
-                string dataKeyCri = "DATAKEY_GUN_CRITICAL_" + (int)gunType;
+                string dataKeyCri = Constants.DATAKEY_GUN_CRITICAL_PREFIX + (int)gunType;
                 value = EncryptedPlayerPrefs.GetInt(dataKeyCri, 0);
                 if (value + 1 < GetCriticalArray(gunType).Length)
                 {
@@ -1873,7 +1873,7 @@ public static class Global
                 else
                     return GetCriticalArray(gunType)[value];
             case Constants.GunProperty.Damage:
-                string dataKeyDa = "DATAKEY_GUN_DAMAGE_" + (int)gunType;
+                string dataKeyDa = Constants.DATAKEY_GUN_DAMAGE_PREFIX + (int)gunType;
                 value = EncryptedPlayerPrefs.GetInt(dataKeyDa, 0);
                 if (value + 1 < GetDamageArray(gunType).Length)
                 {
@@ -1882,7 +1882,7 @@ public static class Global
                 else
                     return GetDamageArray(gunType)[value];
             case Constants.GunProperty.Reload:
-                string dataKeyRe = "DATAKEY_GUN_RELOADTIME_" + (int)gunType;
+                string dataKeyRe = Constants.DATAKEY_GUN_RELOADTIME_PREFIX + (int)gunType;
                 value = EncryptedPlayerPrefs.GetInt(dataKeyRe, 0);
                 if (value + 1 < GetReloadTimeArray(gunType).Length)
                 {
@@ -1891,7 +1891,7 @@ public static class Global
                 else
                     return GetReloadTimeArray(gunType)[value];
             case Constants.GunProperty.ROF:
-                string dataKeyRof = "DATAKEY_GUN_ROF_" + (int)gunType;
+                string dataKeyRof = Constants.DATAKEY_GUN_ROF_PREFIX + (int)gunType;
                 value = EncryptedPlayerPrefs.GetInt(dataKeyRof, 0);
                 if (value + 1 < GetROFArray(gunType).Length)
                 {
@@ -1934,22 +1934,22 @@ public static class Global
         switch (gunProperty)
         {
             case Constants.GunProperty.Accuracy:
-                string dataKeyAc = "DATAKEY_GUN_ACCURACY_" + (int)gunType;
+                string dataKeyAc = Constants.DATAKEY_GUN_ACCURACY_PREFIX + (int)gunType;
                 return EncryptedPlayerPrefs.GetInt(dataKeyAc, 0);
             case Constants.GunProperty.ClipSize:
-                string dataKeyMa = "DATAKEY_GUN_MAGAZINESIZE_" + (int)gunType;
+                string dataKeyMa = Constants.DATAKEY_GUN_MAGAZINESIZE_PREFIX + (int)gunType;
                 return EncryptedPlayerPrefs.GetInt(dataKeyMa, 0);
             case Constants.GunProperty.Critical:
-                string dataKeyCr = "DATAKEY_GUN_CRITICAL_" + (int)gunType;
+                string dataKeyCr = Constants.DATAKEY_GUN_CRITICAL_PREFIX + (int)gunType;
                 return EncryptedPlayerPrefs.GetInt(dataKeyCr, 0);
             case Constants.GunProperty.Damage:
-                string dataKeyDa = "DATAKEY_GUN_DAMAGE_" + (int)gunType;
+                string dataKeyDa = Constants.DATAKEY_GUN_DAMAGE_PREFIX + (int)gunType;
                 return EncryptedPlayerPrefs.GetInt(dataKeyDa, 0);
             case Constants.GunProperty.Reload:
-                string dataKeyRe = "DATAKEY_GUN_RELOADTIME_" + (int)gunType;
+                string dataKeyRe = Constants.DATAKEY_GUN_RELOADTIME_PREFIX + (int)gunType;
                 return EncryptedPlayerPrefs.GetInt(dataKeyRe, 0);
             case Constants.GunProperty.ROF:
-                string dataKeyRof = "DATAKEY_GUN_ROF_" + (int)gunType;
+                string dataKeyRof = Constants.DATAKEY_GUN_ROF_PREFIX + (int)gunType;
                 return EncryptedPlayerPrefs.GetInt(dataKeyRof, 0);
             default:
                 return 0;
@@ -2087,14 +2087,14 @@ public static class Global
 
     public static bool DidReceiveShareFBBonus()
     {
-        int value = EncryptedPlayerPrefs.GetInt("DATAKEY_SHARE_APPSTORELINK", 0);
+        int value = EncryptedPlayerPrefs.GetInt(Constants.DATAKEY_SHARE_APPSTORELINK, 0);
         return value == 1;
     }
 
     public static void ReceiveShareFBBonus()
     {
         AddMoney(Constants.SHARE_FB_MONEY_BONUS);
-        EncryptedPlayerPrefs.SetInt("DATAKEY_SHARE_APPSTORELINK", 1);
+        EncryptedPlayerPrefs.SetInt(Constants.DATAKEY_SHARE_APPSTORELINK, 1);
     }
 
     // ---
@@ -2131,12 +2131,12 @@ public static class Global
     public static int GetCurrentEnergy()
     {
         // A fresh save starts with 5 energy, and RestoreEnergy refills to the same 5.
-        return EncryptedPlayerPrefs.GetInt("DATAKEY_GAME_ENERGY", Constants.GAME_FULL_ENERY);
+        return EncryptedPlayerPrefs.GetInt(Constants.DATAKEY_GAME_ENERGY, Constants.GAME_FULL_ENERY);
     }
 
     public static void SetEnergy(int energy)
     {
-        EncryptedPlayerPrefs.SetInt("DATAKEY_GAME_ENERGY", energy);
+        EncryptedPlayerPrefs.SetInt(Constants.DATAKEY_GAME_ENERGY, energy);
     }
 
     public static void RestoreEnergy()
@@ -2176,13 +2176,13 @@ public static class Global
 
     public static bool IsPassedTutorial()
     {
-        int value = EncryptedPlayerPrefs.GetInt("DATAKEY_TUTORIAL", 0);
+        int value = EncryptedPlayerPrefs.GetInt(Constants.DATAKEY_TUTORIAL, 0);
         return value == 1;
     }
 
     public static void FinishTutorial()
     {
-        EncryptedPlayerPrefs.SetInt("DATAKEY_TUTORIAL", 1);
+        EncryptedPlayerPrefs.SetInt(Constants.DATAKEY_TUTORIAL, 1);
     }
 
 
@@ -2206,12 +2206,12 @@ public static class Global
 
     public static bool IsClickAppReviewButton()
     {
-        int value = EncryptedPlayerPrefs.GetInt("DATAKEY_APP_REVIEW", 0);
+        int value = EncryptedPlayerPrefs.GetInt(Constants.DATAKEY_APP_REVIEW, 0);
         return value == 1;
     }
 
     public static void SaveClickAppReviewButton()
     {
-        EncryptedPlayerPrefs.SetInt("DATAKEY_APP_REVIEW", 1);
+        EncryptedPlayerPrefs.SetInt(Constants.DATAKEY_APP_REVIEW, 1);
     }
 }

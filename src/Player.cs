@@ -249,7 +249,7 @@ public class Player : MonoBehaviour
 			return;
 		
 		// A squadmate with no saved level starts at level 0.
-		int level = EncryptedPlayerPrefs.GetInt("DATAKEY_SQUAD_LEVEL_" + index, 0);
+		int level = EncryptedPlayerPrefs.GetInt(DATAKEY_SQUAD_LEVEL_PREFIX + index, 0);
 		int hp = Global.GetSquadmateHPByLevel((Levels) level);
 		
 		//Spawn the object
