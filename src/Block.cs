@@ -163,7 +163,7 @@ public class Block : AIMonoBehaviour {
 			return;
 
 		// This is the fraction of health left, for example hp 45 of MaxHP 90 gives 0.5.
-		var fillAmount			= (float)this.hp*1f/this.MaxHP;
+		var fillAmount			= (float)this.hp/this.MaxHP;
 		var humanSquadID		= Global.GetSquadmateID(this.gunType);
 		var blockSquadIDs 		= Global.GetEquippedSquadmateID();
 		// The position in the equipped squad list picks widget 1, 2 or 3. An index of -1 or above
@@ -1095,7 +1095,7 @@ public class Block : AIMonoBehaviour {
 		var healthString		= String.Empty;
 		var fontColor			= Color.white;
 
-		var bodyPart			= (Constants.EnemyPart)((int) message["bodyPart"]);
+		var bodyPart			= (Constants.EnemyPart)message["bodyPart"];
 		var gunner				= (int)message["gunnerLayer"];
 		Boolean critical		= (Boolean)message["critical"];
 		float collisionAngle	= (float)message["collisionAngle"];
@@ -1162,7 +1162,7 @@ public class Block : AIMonoBehaviour {
 		if (status == Constants.EnemyStatus.Death)
 			return;
 
-		var explosiveType		= (Constants.ExplosiveType) ((int) message["explosiveType"]);
+		var explosiveType		= (Constants.ExplosiveType) message["explosiveType"];
 
 		if (explosiveType == Constants.ExplosiveType.Grenade) {
 			var damage			= (int) message["damage"];

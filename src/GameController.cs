@@ -975,8 +975,8 @@ public class GameController : MonoBehaviour
 	{		
 		// Update target
 		Transform enemyTransform = (Transform) message["EnemyTransform"];
-		Constants.EnemyPart enemyPart = (Constants.EnemyPart) (int) message["EnemyPart"];
-		Constants.WeaponType weaponType = (Constants.WeaponType) (int) message["WeaponType"];
+		Constants.EnemyPart enemyPart = (Constants.EnemyPart) message["EnemyPart"];
+		Constants.WeaponType weaponType = (Constants.WeaponType) message["WeaponType"];
 		int gunnerLayer = (int) message["GunnerLayer"];
 		// Only tracked target enemies lower the alive count; Remove returns false for the rest.
 		if (this.playingEnemies.Remove(enemyTransform))

@@ -1306,8 +1306,8 @@ public static class Global
             return constArray[0];
 
         int currentLevel = (int)level + 1;
-        int minValue = Mathf.RoundToInt(constArray[0]);
-        int maxValue = Mathf.RoundToInt(constArray[constArray.Length - 1]);
+        int minValue = constArray[0];
+        int maxValue = constArray[constArray.Length - 1];
         int rangeValue = maxValue - minValue;
         // Because the level is counted from 1, level index 24 reaches exactly the last table
         // value. Higher indexes go beyond it.

@@ -527,8 +527,7 @@ public class Helicopter : AIMonoBehaviour
 	{
 		if (status == Constants.EnemyStatus.Death) return;
 
-		// The message value is a boxed int, so it is unboxed as int before the cast to the enum.
-		Constants.EnemyPart body = (Constants.EnemyPart)(int)message["bodyPart"];
+		Constants.EnemyPart body = (Constants.EnemyPart)message["bodyPart"];
 		int damage = (int)message["damage"];
 		int gunnerLayer = (int)message["gunnerLayer"];
 		Vector3 hitPoint = (Vector3)message["hitPoint"];
@@ -576,7 +575,7 @@ public class Helicopter : AIMonoBehaviour
 	{
 		if (status == Constants.EnemyStatus.Death) return;
 
-		Constants.ExplosiveType explosiveType = (Constants.ExplosiveType)(int)message["explosiveType"];
+		Constants.ExplosiveType explosiveType = (Constants.ExplosiveType)message["explosiveType"];
 		
 		// Only grenades deal damage. Other explosive types are ignored.
 		if (explosiveType == Constants.ExplosiveType.Grenade)

@@ -1255,9 +1255,8 @@ public class Player : MonoBehaviour
 		//Dead, return
 		if (status == PlayerStatus.Death) return;
 		
-		// The type arrives boxed as an int and is cast through int to the enum. Smoke bombs deal
-		// no damage.
-		ExplosiveType type = (ExplosiveType) (int) message["explosiveType"];
+		// Smoke bombs deal no damage.
+		ExplosiveType type = (ExplosiveType) message["explosiveType"];
 		
 		if (type == ExplosiveType.Grenade)
 		{

@@ -591,7 +591,7 @@ public class Tank : AIMonoBehaviour {
 			// layer show the damage popup.
 			if(gunnerLayer == (int)Constants.ObjectLayers.Player)
 			{
-				Vector2 screenPosition = (Vector2) Camera.main.WorldToScreenPoint(hitPoint);
+				Vector2 screenPosition = Camera.main.WorldToScreenPoint(hitPoint);
 				var critical = (bool)message ["critical"];
 
 				// Popup score
@@ -724,7 +724,7 @@ public class Tank : AIMonoBehaviour {
 	void DestroySoundFX(){
 		for (int c = 0; c < transform.childCount; c++)
 		{
-			ExplosionSound soundFX= (ExplosionSound )transform.GetChild (c).GetComponent<ExplosionSound>();
+			ExplosionSound soundFX= transform.GetChild (c).GetComponent<ExplosionSound>();
 			if (soundFX != null) {
 				// Child ExplosionSound objects are kept inactive and switched on here so their
 				// sound plays at death.

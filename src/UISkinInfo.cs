@@ -37,7 +37,7 @@ public class UISkinInfo : MonoBehaviour {
 		skinPrice = skinSetting.price;
 		skinGold = skinSetting.gold;
 
-		skinName = Utils.SplitCamelCase(skinSetting.name.ToString());
+		skinName = Utils.SplitCamelCase(skinSetting.name);
 		skinCover = skinSetting.coverImage;
 		skinSex = skinSetting.sex;
 		skinAge = skinSetting.age;
