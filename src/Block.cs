@@ -223,8 +223,7 @@ public class Block : AIMonoBehaviour {
 		clone.gameObject.SetActive(true);
 		this.blockAnimator.SetInteger(Constants.AniEnemyParams.WeaponType_int.ToString(), (int)gunType);
 
-		var gunController					= clone.GetComponent<GunController>();
-		this.gunScript						= gunController;
+		this.gunScript						= clone.GetComponent<GunController>();
 		this.gunSetting						= gunSetting;
 
 		this.gunScript.gunnerLevel			= this.level;
@@ -262,8 +261,7 @@ public class Block : AIMonoBehaviour {
 		clone.localRotation					= Quaternion.Euler(explosiveSetting.rotation);
 		clone.localScale					= new Vector3(1f, 1f, 1f);
 
-		var expController					= clone.GetComponent<ExplosiveWeaponController>();
-		this.explosiveScript				= expController;
+		this.explosiveScript				= clone.GetComponent<ExplosiveWeaponController>();
 		this.explosiveSetting				= explosiveSetting;
 
 		// Grenade damage comes from the soldier level and is rounded to a whole number.
@@ -1010,11 +1008,9 @@ public class Block : AIMonoBehaviour {
 		if (this.status == Constants.EnemyStatus.Death)
 			return;
 
-		float damagePower				= 10f;
-
 		// The radius of 10 units is the healing range. Colliders on layer 9 that belong to a
 		// soldier targeting the player are healed, and this soldier is included if it is in range.
-		Collider[] hitColliders 		= Physics.OverlapSphere(this.transform.position, damagePower);
+		Collider[] hitColliders 		= Physics.OverlapSphere(this.transform.position, Constants.AICorpsmanRecoverHPRadius);
 		foreach (var hitCollider in hitColliders) {
 			int hitLayer				= hitCollider.gameObject.layer;
 			if (hitLayer != (int)Constants.ObjectLayers.Enemy)
@@ -1038,8 +1034,7 @@ public class Block : AIMonoBehaviour {
 			return;
 
 		// ReloadAmmo applies the remaining busy checks itself.
-		bool canDo						= !this._reloading;
-		if (canDo) {
+		if (!this._reloading) {
 			ReloadAmmo();
 		}
 	}
@@ -1255,17 +1250,13 @@ public class Block : AIMonoBehaviour {
 	////////////////////////////////////////////////////////////////////////////
 	Transform GetGunWeapon(Constants.GunType gunType) {
 		string name				= Global.GetGunObjectName(gunType);
-		var result				= this.weaponHolder.FindChild(name);
-
-		return result;
+		return this.weaponHolder.FindChild(name);
 	}
 
 	////////////////////////////////////////////////////////////////////////////
 	Transform GetExplosiveWeapon(Constants.ExplosiveType explosiveType) {
 		string name				= Global.GetExplosivedObjectName(explosiveType);
-		var result				= this.weaponHolder.FindChild(name);
-
-		return result;
+		return this.weaponHolder.FindChild(name);
 	}
 #endregion
 

@@ -638,8 +638,7 @@ public static class Global
 
     public static int GetCurrentSkin()
     {
-        int value = EncryptedPlayerPrefs.GetInt(Constants.DATAKEY_PLAYER_SKIN_CURRENT, Constants.Default_Skin);
-        return value;
+        return EncryptedPlayerPrefs.GetInt(Constants.DATAKEY_PLAYER_SKIN_CURRENT, Constants.Default_Skin);
     }
 
     /// <summary>
@@ -676,8 +675,7 @@ public static class Global
 
     public static int GetCurrentArmor(int kind)
     {
-        int value = EncryptedPlayerPrefs.GetInt(Constants.DATAKEY_ARMOR_CURRENT_PREFIX + kind, 0);
-        return value;
+        return EncryptedPlayerPrefs.GetInt(Constants.DATAKEY_ARMOR_CURRENT_PREFIX + kind, 0);
     }
 
     public static bool IsMyArmor(Constants.ArmorType armorType)
@@ -1213,8 +1211,7 @@ public static class Global
     /// </summary>
     public static int GetSquadmateMaxHP()
     {
-        int level = 24;
-        return GetSquadmateHPByLevel((Constants.Levels)level);
+        return GetSquadmateHPByLevel(Constants.Levels.LVL25);
     }
     /// <summary>
     /// Each of these HP curves is linear in the level index. For example, the squadmate formula

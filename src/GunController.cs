@@ -639,8 +639,7 @@ public class GunController : MonoBehaviour
         // Zero means "fill from the reserve". Example: magazine 30 and total 20 loads 20.
         if (ammo == 0)
         {
-            int reserveAmmo = Mathf.Min(magazineSize, totalAmmo);
-            this.ammo = reserveAmmo;
+            this.ammo = Mathf.Min(magazineSize, totalAmmo);
         }
         else
         {

@@ -744,8 +744,7 @@ public class Helicopter : AIMonoBehaviour
 		if (!r) r = transform.gameObject.AddComponent<Rigidbody>();
 		
 		TransformSetting explosion = Global.GetSettings().explosionFX;
-		Transform explotionObj = explosion.prefab;
-		Transform explotionFX = Instantiate(explotionObj, transform.position, Quaternion.Euler(Vector3.zero)) as Transform;
+		Transform explotionFX = Instantiate(explosion.prefab, transform.position, Quaternion.Euler(Vector3.zero)) as Transform;
 		explotionFX.localPosition = transform.position + explosion.position;
 		explotionFX.localScale = explosion.scale;
 		explotionFX.localRotation = Quaternion.Euler(explosion.rotation);
