@@ -76,11 +76,11 @@ public class Block : AIMonoBehaviour {
 			if (this.healthScript.visible) {
 				// Height is zeroed on both points, so the shown distance is measured along the
 				// ground only.
-				var pa1			= new Vector3(this.transform.position.x, 0f, this.transform.position.z);
-				var pa2			= new Vector3(this.gameController.GetFPSPlayer().position.x, 
+				var blockPosition	= new Vector3(this.transform.position.x, 0f, this.transform.position.z);
+				var playerPosition	= new Vector3(this.gameController.GetFPSPlayer().position.x, 
 												0f, 
 												this.gameController.GetFPSPlayer().position.z);
-				float distance	= Vector3.Distance(pa1, pa2);
+				float distance	= Vector3.Distance(blockPosition, playerPosition);
 				// The "0M" format rounds to a whole number and appends M, so 12.6 shows as "13M".
 				var text		= distance.ToString("0M");
 				healthScript.SetText3(text);
@@ -1018,10 +1018,10 @@ public class Block : AIMonoBehaviour {
 
 			var enemyColliderScript		= hitCollider.transform.GetComponent<EnemyCollider>();
 			var root					= enemyColliderScript.root;
-			var aiScript				= root.GetComponent<Block>();
+			var blockScript				= root.GetComponent<Block>();
 
-			if (aiScript != null && aiScript.target == Constants.DamageTarget.Player) {
-				StartCoroutine(aiScript.RecoverHP());
+			if (blockScript != null && blockScript.target == Constants.DamageTarget.Player) {
+				StartCoroutine(blockScript.RecoverHP());
 			}
 		}
 
@@ -1091,7 +1091,7 @@ public class Block : AIMonoBehaviour {
 		var fontColor			= Color.white;
 
 		var bodyPart			= (Constants.EnemyPart)message["bodyPart"];
-		var gunner				= (int)message["gunnerLayer"];
+		var gunnerLayer			= (int)message["gunnerLayer"];
 		Boolean critical		= (Boolean)message["critical"];
 		float collisionAngle	= (float)message["collisionAngle"];
 		int damage				= (int)message["damage"];
@@ -1103,7 +1103,7 @@ public class Block : AIMonoBehaviour {
 			deathType			= Constants.AniEnemyDeath.Front;
 		
 		// Only headshots from layer 8 get the 1.2 bonus, for example 50 becomes 60.
-		if (bodyPart == Constants.EnemyPart.Head && gunner == (int)Constants.ObjectLayers.Player) {
+		if (bodyPart == Constants.EnemyPart.Head && gunnerLayer == (int)Constants.ObjectLayers.Player) {
 			damage					= Mathf.RoundToInt(damage * Constants.AIHeadshotDamagePercent);
 			hp						-= damage;
 
@@ -1112,7 +1112,7 @@ public class Block : AIMonoBehaviour {
 				hp					= 0;
 				healthString		= "HEADSHOT";
 				fontColor			= Color.green;
-				Death(deathType, bodyPart, Constants.WeaponType.Gun, gunner);
+				Death(deathType, bodyPart, Constants.WeaponType.Gun, gunnerLayer);
 			} else {
 				healthString		= damage.ToString();	
 				if (critical)
@@ -1124,7 +1124,7 @@ public class Block : AIMonoBehaviour {
 
 			if (hp <= 0) {
 				hp					= 0;
-				Death(deathType, bodyPart, Constants.WeaponType.Gun, gunner);
+				Death(deathType, bodyPart, Constants.WeaponType.Gun, gunnerLayer);
 			}
 
 			healthString			= damage.ToString();	
@@ -1142,7 +1142,7 @@ public class Block : AIMonoBehaviour {
 			clone.parent				= blockObject;
 
 			// Floating damage numbers appear only for layer 8 shots.
-			if (gunner == (int)Constants.ObjectLayers.Player) {
+			if (gunnerLayer == (int)Constants.ObjectLayers.Player) {
 				var hitPos				= Camera.main.WorldToScreenPoint(hitPoint);
 				if (ScoreFlash.Instance != null)
 					ScoreFlash.Instance.PushScreen(hitPos, healthString, fontColor);

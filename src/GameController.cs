@@ -648,12 +648,12 @@ public class GameController : MonoBehaviour
 		if (availTargetNodes.Count <= 0) return false;
 		
 		int r2 = Random.Range(0, availTargetNodes.Count);
-		Transform tMoved = availTargetNodes[r2] as Transform;
+		Transform targetNode = availTargetNodes[r2] as Transform;
 		
 		// Both nodes are taken out of the free pools so two enemies never pick the same ones; the
 		// spawn node comes back after a second and the target node only when this enemy dies.
 		this.availSpawnNodes.Remove(spawnNode);
-		this.availTargetNodes.Remove(tMoved);
+		this.availTargetNodes.Remove(targetNode);
 		
 		Transform sObj = Instantiate(sPrefab, Vector3.zero, Quaternion.identity) as Transform;
 		// Kept inactive while components are added so they are all present before the object's
@@ -670,7 +670,7 @@ public class GameController : MonoBehaviour
 		blockScript.target = Constants.DamageTarget.Player;
 		blockScript.hp = Global.GetHumanHPByLevel(eSetting.level);
 		blockScript.MaxHP = Global.GetHumanHPByLevel(eSetting.level);
-		aiScript.target = tMoved;
+		aiScript.target = targetNode;
 		aiScript.type = eSetting.enemyType;
 		
 		Transform head = sObj.SearchHierarchyByName("Head_jnt");
@@ -988,8 +988,8 @@ public class GameController : MonoBehaviour
 		// Frees the dead enemy's target node for the next spawn.
 		this.AI_FreeTargetNode(script.target);
 		
-		string format = Global.GetEnemyType(script.type);
-		this.AddMissionTarget(gunnerLayer, format, enemyPart, weaponType);
+		string typeName = Global.GetEnemyType(script.type);
+		this.AddMissionTarget(gunnerLayer, typeName, enemyPart, weaponType);
 		
 		// Vehicle
 		if (Global.IsVehicle(script.type))

@@ -692,8 +692,8 @@ public static class Global
         if (currentArmor == 0)
             return false;
 
-        Constants.ArmorType ti = (Constants.ArmorType)currentArmor;
-        if (ti == armorType)
+        Constants.ArmorType equippedArmor = (Constants.ArmorType)currentArmor;
+        if (equippedArmor == armorType)
             return true;
 
         return false;

@@ -91,10 +91,10 @@ public class Helicopter : AIMonoBehaviour
 
 	void UI_LoadHealthBar()
 	{
-		Transform fxObj = settings.enemyHealthBar.prefab;
+		Transform healthBar = settings.enemyHealthBar.prefab;
 		healthScript = gameObject.AddComponent<HealthBar>();
 
-		healthScript.HealthbarPrefab = fxObj as RectTransform;
+		healthScript.HealthbarPrefab = healthBar as RectTransform;
 		RemoteIntHealth remoteHealth = new RemoteIntHealth();
 		remoteHealth.targetScript = this;
 		// The health bar reads hp through this field name, so renaming the hp field breaks the

@@ -261,14 +261,14 @@ public class Player : MonoBehaviour
 		squadmateInstance.position = node.position;
 		squadmateInstance.localScale = new Vector3 (AICharacterScale, AICharacterScale, AICharacterScale);
 		squadmateInstance.localRotation = Quaternion.Euler(new Vector3 (0, 60, 0));
-		Block blockSetting = squadmateInstance.gameObject.AddComponent<Block>();
-		blockSetting.layer = (int) ObjectLayers.Squad;
-		blockSetting.level = (Levels) level;
-		blockSetting.gunType = setting.gunType;
-		blockSetting.hasExplosive = false;
-		blockSetting.target = DamageTarget.Enemy;
-		blockSetting.hp = hp;
-		blockSetting.MaxHP = hp;
+		Block blockScript = squadmateInstance.gameObject.AddComponent<Block>();
+		blockScript.layer = (int) ObjectLayers.Squad;
+		blockScript.level = (Levels) level;
+		blockScript.gunType = setting.gunType;
+		blockScript.hasExplosive = false;
+		blockScript.target = DamageTarget.Enemy;
+		blockScript.hp = hp;
+		blockScript.MaxHP = hp;
 		
 		BlockAI blockAI = squadmateInstance.gameObject.AddComponent<BlockAI>();
 		blockAI.target = node;

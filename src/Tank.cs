@@ -571,20 +571,20 @@ public class Tank : AIMonoBehaviour {
 		if(hitPoint != Vector3.zero)
 		{
 			var impactPrefab = settings.bulletImpactMetal.prefab;
-			var impactController = Instantiate(impactPrefab, hitPoint, Quaternion.identity) as Transform;
-			impactController.localScale = settings.bulletImpactMetal.scale;
-			impactController.LookAt(gameController.GetFPSPlayer().position);
+			var impact = Instantiate(impactPrefab, hitPoint, Quaternion.identity) as Transform;
+			impact.localScale = settings.bulletImpactMetal.scale;
+			impact.LookAt(gameController.GetFPSPlayer().position);
 			// The impact is pulled 0.1 units along world Z, toward the camera side, to stop it
 			// being hidden inside the hull.
-			impactController.position = new Vector3(impactController.position.x, impactController.position.y, impactController.position.z - 0.1f);
+			impact.position = new Vector3(impact.position.x, impact.position.y, impact.position.z - 0.1f);
 
 			if(enemyPart == Constants.EnemyPart.Body)
 			{
-				impactController.parent = transform.GetChild(0);
+				impact.parent = transform.GetChild(0);
 			}
 			else if(enemyPart == Constants.EnemyPart.Head && gunObject)
 			{
-				impactController.parent = gunObject;
+				impact.parent = gunObject;
 			}
 
 			// Layer 8 is the value also passed for grenade and RPG kills; only hits from that
@@ -714,8 +714,8 @@ public class Tank : AIMonoBehaviour {
 	private void Destroy()
 	{
 		Utils.EnableAllAnimators(transform, false);
-		var block = transform.GetComponent<BlockAI>();
-		block.enabled = false;
+		var blockAI = transform.GetComponent<BlockAI>();
+		blockAI.enabled = false;
 		// The one second delay gives the disabled AI and animators time to settle before the
 		// object is removed.
 		Object.Destroy(gameObject, 1f); 
@@ -762,10 +762,10 @@ public class Tank : AIMonoBehaviour {
 		if(rigidbody == null) rigidbody = transform.gameObject.AddComponent<Rigidbody>();
 
 		var explosionFX = Global.GetSettings().explosionFX;
-		var impactController = Instantiate(explosionFX.prefab, transform.position, Quaternion.Euler(Vector3.zero)) as Transform;
-		impactController.localPosition = transform.position + explosionFX.position;
-		impactController.localScale = explosionFX.scale;
-		impactController.localRotation = Quaternion.Euler(explosionFX.rotation);
+		var explosion = Instantiate(explosionFX.prefab, transform.position, Quaternion.Euler(Vector3.zero)) as Transform;
+		explosion.localPosition = transform.position + explosionFX.position;
+		explosion.localScale = explosionFX.scale;
+		explosion.localRotation = Quaternion.Euler(explosionFX.rotation);
 		gameControllerObj.SendMessage("Event_Explosion");
 
 		rigidbody.freezeRotation = true;
@@ -776,8 +776,8 @@ public class Tank : AIMonoBehaviour {
 		var fx = Utils.SearchHierarchyByName(transform, Constants.ObjectNames.Tank_FX.ToString());
 		if(fx) fx.gameObject.SetActive(true);
 
-		var block = transform.GetComponent<BlockAI>();
-		block.enabled = false;
+		var blockAI = transform.GetComponent<BlockAI>();
+		blockAI.enabled = false;
 
 		var message = new Hashtable();
 		message.Add ("EnemyTransform", transform);

@@ -35,9 +35,9 @@ public class UIGameBonusTarget : MonoBehaviour
         Image passed = transform.FindChild("UI_Panel_Passed").GetComponent<Image>();
         Image bonus = transform.FindChild("UI_Image_Reward").GetComponent<Image>();
 
-        Text txt1 = transform.FindChild("UI_Text_Amount").GetComponent<Text>();
-        Text txt2 = transform.FindChild("UI_Text_Target").GetComponent<Text>();
-        txt2.text = obj.GetName();
+        Text amountText = transform.FindChild("UI_Text_Amount").GetComponent<Text>();
+        Text targetText = transform.FindChild("UI_Text_Target").GetComponent<Text>();
+        targetText.text = obj.GetName();
 
         // This star colour is provisional: the IsPassed branch below always overwrites it.
         if (Global.IsCollectedObjectiveStar(groupId, missionId, objectiveNo))
@@ -48,7 +48,7 @@ public class UIGameBonusTarget : MonoBehaviour
         {
             star.color = Utils.ConvertStringToColor("#979696FF");
         }
-        txt1.text = obj.bonusValue.ToString();
+        amountText.text = obj.bonusValue.ToString();
                
 
         // Without a bonus avatar the sprite already set in the scene is kept.
@@ -70,13 +70,13 @@ public class UIGameBonusTarget : MonoBehaviour
                 passed.color = Utils.ConvertStringToColor("#306C9FFF");
             }
             passed.gameObject.SetActive(true);
-            txt2.color = Utils.ConvertStringToColor("#FFFFFFFF");
+            targetText.color = Utils.ConvertStringToColor("#FFFFFFFF");
             star.color = Utils.ConvertStringToColor("#FBFF00FF");
         }
         else
         {
             passed.gameObject.SetActive(false);
-            txt2.color = Utils.ConvertStringToColor("#FF0000DF");
+            targetText.color = Utils.ConvertStringToColor("#FF0000DF");
             star.color = Utils.ConvertStringToColor("#979696FF");
         }
     }

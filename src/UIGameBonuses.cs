@@ -37,29 +37,29 @@ public class UIGameBonuses : MonoBehaviour
         Transform totalMoney = total.FindChild("UI_Panel_Money_Amount");
         Transform totalExp = total.FindChild("UI_Panel_Exp_Amount");        
 
-        Text txt1 = victory.FindChild("UI_Text_Name").GetComponent<Text>();
-        Text txt2 = victoryAmount.FindChild("UI_Text_VictoryAmount").GetComponent<Text>();
-        Text txt3 = bonusAmount.FindChild("UI_Text_Bonus_Amount").GetComponent<Text>();
+        Text nameText = victory.FindChild("UI_Text_Name").GetComponent<Text>();
+        Text victoryAmountText = victoryAmount.FindChild("UI_Text_VictoryAmount").GetComponent<Text>();
+        Text bonusAmountText = bonusAmount.FindChild("UI_Text_Bonus_Amount").GetComponent<Text>();
 
-        Text txt4 = totalMoney.FindChild("UI_Text_TotalMoney").GetComponent<Text>();
-        Text txt5 = totalExp.FindChild("UI_Text_TotalExp").GetComponent<Text>();
+        Text totalMoneyText = totalMoney.FindChild("UI_Text_TotalMoney").GetComponent<Text>();
+        Text totalExpText = totalExp.FindChild("UI_Text_TotalExp").GetComponent<Text>();
 
         // Objective 1's star marks an earlier win, so the label says "First Victory" only when it
         // is not yet collected.
         if (Global.IsCollectedObjectiveStar(groupId, missionId, 1))
         {
-            txt1.text = "Victory";
+            nameText.text = "Victory";
         }
         else
         {
-            txt1.text = "First Victory";
+            nameText.text = "First Victory";
         }
        
-        txt2.text = vic.ToString();
-        txt3.text = bonus.ToString();
+        victoryAmountText.text = vic.ToString();
+        bonusAmountText.text = bonus.ToString();
 
         // Total is victory reward plus bonus money; for example 500 and 120 show 620.
-        txt4.text = (vic + bonus).ToString();
+        totalMoneyText.text = (vic + bonus).ToString();
 
         //EXP
         int exp = Global.GetEXPReward(groupId, missionId);
@@ -70,7 +70,7 @@ public class UIGameBonuses : MonoBehaviour
             exp *= 2;
         }
 
-        txt5.text = exp.ToString();
+        totalExpText.text = exp.ToString();
        
     }
 }

@@ -33,8 +33,8 @@ public class UISupplyInfo : MonoBehaviour {
 		
 		Transform tmpSupplyInfoTransform = this.transform.FindChild ("UI_Panel_Properties");
 		Text txtName = tmpSupplyInfoTransform.FindChild ("UI_Text_SupplyName").GetComponent<Text> ();		
-		Transform tmpHPTransform = tmpSupplyInfoTransform.FindChild("UI_Panel_Property");
-		Text valueText = tmpHPTransform.FindChild ("Value").GetComponent<Text> ();	
+		Transform propertyTransform = tmpSupplyInfoTransform.FindChild("UI_Panel_Property");
+		Text valueText = propertyTransform.FindChild ("Value").GetComponent<Text> ();	
         Text txtDescription = tmpSupplyInfoTransform.FindChild("UI_Text_Description").GetComponent<Text>();					
 		
 		valueText.text = supplyAmount.ToString ();		
