@@ -951,12 +951,12 @@ public class GameController : MonoBehaviour
 		}
 	}
 	
-	private void Event_PlayerReloadAmmoEnd()
+	private void Event_PlayerReloadAmmoEnd(GunController gun)
 	{
 		// Update ammo
 		GameController.reloading = false;
-		Global.SetTotalBullet(Global.GetPrimaryGun(), GetPlayerScript().GetGunTotalAmmo());
-		Global.SetInGunBullet(Global.GetPrimaryGun(), GetPlayerScript().GetGunAmmo());
+		Global.SetTotalBullet(gun.gunType, gun.GetTotalAmmo());
+		Global.SetInGunBullet(gun.gunType, gun.GetAmmoInGun());
 		GameController.GetUIController().BroadcastMessage("Event_UpdateGunBullet");
 		GameController.GetUIController().BroadcastMessage("Event_PlayerReloadAmmoDone");
 	}

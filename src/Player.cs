@@ -784,6 +784,7 @@ public class Player : MonoBehaviour
 
 		GameController.GetUIController().SendMessage("Event_DisplayReloadTime", gunScript.reloadTime, SendMessageOptions.DontRequireReceiver);
 
+		GunController gun = gunScript;
 		gunScript.ReloadStart();
 		float time = 0;
 		// Time builds up from deltaTime and the cancel flag is checked once per frame, so a cancel
@@ -799,14 +800,14 @@ public class Player : MonoBehaviour
 		
 		if (_cancelReload)
 		{
-			gunScript.ReloadCancel();
+			gun.ReloadCancel();
 		}
 		else
 		{
-			gunScript.ReloadEnd();
+			gun.ReloadEnd();
 		}
 		
-		gameControllerObj.SendMessage("Event_PlayerReloadAmmoEnd");
+		gameControllerObj.SendMessage("Event_PlayerReloadAmmoEnd", gun);
 		_reloading = false;
 		// Clearing the flag here keeps a cancel from carrying into the next reload.
 		_cancelReload = false;
@@ -833,6 +834,7 @@ public class Player : MonoBehaviour
 			tpsPlayerAnimator.SetBool(AniPlayerParams.Reload_b.ToString(), true);
 		}
 
+		GunController gun = gunScript;
 		gunScript.ReloadStart();
 		float time = 0;
 		while (time <= gunScript.reloadTime)
@@ -866,14 +868,14 @@ public class Player : MonoBehaviour
 
 		if (_cancelReload)
 		{
-			gunScript.ReloadCancel();
+			gun.ReloadCancel();
 		}
 		else
 		{
-			gunScript.ReloadEnd();
+			gun.ReloadEnd();
 		}
 		
-		gameControllerObj.SendMessage("Event_PlayerReloadAmmoEnd");
+		gameControllerObj.SendMessage("Event_PlayerReloadAmmoEnd", gun);
 		_reloading = false;
 		_cancelReload = false;
 	}

@@ -168,6 +168,20 @@ public class MissionTests : GameTest
         Global.SetSupplyAmount(SupplyType.Assault_Bullet, 100);
         Global.SetSupplyAmount(SupplyType.Sniper_Bullet, 10);
         Play();
+        // a switch right after Reload, to a gun not yet in hand, ends the reload on the rifle: the rifle fires once back, the sniper keeps its rounds
+        Hud("Fire_OnDown");
+        Hud("Fire_OnUp");
+        Hud("Reload_OnDown");
+        Wait(0.1f);
+        Hud("SwitchGun_OnDown");
+        Wait(1.5f);
+        Hud("SwitchGun_OnDown");
+        Wait(1.5f);
+        Hud("Fire_OnDown");
+        Hud("Fire_OnUp");
+        Wait(0.5f);
+        Assert.Equal(28, Player.GetGunAmmo());
+
         // rounds fired as the switch starts are the rifle's, and the sniper keeps its own
         Hud("SwitchGun_OnDown");
         Hud("Fire_OnDown");
